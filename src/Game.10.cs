@@ -1,0 +1,227 @@
+using UnityEngine;
+using System.Collections;
+
+public partial class Game : MonoBehaviour {
+	public IEnumerator RobotWalkOn (Transform Robot, int Index, int WalkType, float DelaySet) {
+		Animator Ani = (Animator)Robot.gameObject.GetComponent("Animator");
+		float StartX = Robot.position.x;
+		Ani.SetBool("Idle", false);
+		
+		//Landing
+		float cc = 1.5f;
+		// cc starts at 1.5 and drops 3 per second, so the robot rises for half a second (starting
+		// at 45 units/s) and then falls until it reaches ground height at -5.3.
+		while (cc > 0 || Robot.position.y > -5.3f) {
+			cc -= 3 * Time.deltaTime;
+			Robot.position = new Vector3(Robot.position.x, Robot.position.y + (cc * Time.deltaTime * 30), Robot.position.z - Time.deltaTime * 5);
+			yield return null;
+		}
+		
+		// Only the first robot to land while this flag is set plays the sound.
+		if (PlayRobotLanding) {
+			PlayRobotLanding = false;
+			FX.pitch = Random.Range(0.95f, 1.15f);
+			FX.PlayOneShot(RobotLanding, 0.8f);
+		}
+		
+		
+		//Walking
+		float Speed;
+		if (WalkType == 0) {
+			Ani.SetBool("Walk", true);
+			Speed = 0.75f;
+		}else if (WalkType == 1) {
+			Ani.SetBool("Jog", true);
+			Speed = 0.55f;
+		}else if (WalkType == 2) {
+			Ani.SetBool("Run", true);
+			Speed = 0.5f;
+		}else{
+			Ani.SetBool("Run", true);
+			Speed = 0.8f;
+		}
+		
+		Ani.speed = Speed;
+		
+		float YR;
+		if (WalkType == 3) YR = 195; else YR = 180;
+		int I = 0;
+		float T = 0;
+		// For DelaySet * 4 seconds the robot is held at StartX. For example, DelaySet 0.5 gives 2
+		// seconds of straight walking.
+		float Of = DelaySet * 4;
+		// Yaw offset between 7.5 and 22.5 degrees, with its side taken from sin(DelaySet).
+		float R = (Mathf.Abs(Mathf.Sin(DelaySet)) + 0.5f) * 15 * Mathf.Sign(Mathf.Sin(DelaySet));
+		bool WasS = false;
+		float WT = 0;
+		bool Stop = false;
+		while (RobotHealth[Index] > 0 && Robot.position.z > -5) {
+			T += Time.deltaTime;
+			if (T > Of) {
+				if (WasS) {
+					WT += Time.deltaTime;
+					if (WT > 0.2f) {
+						WasS = false;
+						WT = 0;
+					}
+				}
+				// Past 3 units from StartX the steering flips side (11 to 33 degrees). WasS blocks
+				// another flip for 0.2 s so the robot can head back inside the band.
+				if (Mathf.Abs(Robot.position.x - StartX) > 3 && WasS == false) {
+					I++;
+					WasS = true;
+					R = -1 * Mathf.Sign(R)*(Mathf.Abs(Mathf.Sin(DelaySet + (I * 13.4f))) + 0.5f) * 22;
+				}
+				Robot.eulerAngles = new Vector3(0, Mathf.Lerp(Robot.eulerAngles.y, YR + R, Time.deltaTime * 20), 0);
+			}else{
+				Vector3 Pos = Robot.position;
+				Pos.x = StartX;
+				Robot.position = Pos;
+			}
+			// Stop is set only in the shake branch, so that branch runs once per robot.
+			if (Robot.position.z <= 0.3f && Stop == false && RobotHealth[Index] > 0) {
+				if ((Robot.position.x < SuiteCenter && Menus.RandomSeed < 0) || (Robot.position.x > SuiteCenter && Menus.RandomSeed > 0)) {
+					Score(true, -5);
+					// These rotation bursts run inside this coroutine, so the robot stands still
+					// until they finish.
+					for (int u = 0; u < Random.Range(4, 7); u ++) {
+						float V = 0;
+						float Eh = Random.Range(-25f, 25f);
+						float Wz = Random.Range(-25f, 25f);
+						while (V < 0.05f) {
+							V += Time.deltaTime;
+							transform.Rotate(Eh * Time.deltaTime * 30, Wz * Time.deltaTime * 30, 0);
+							yield return null;
+						}
+					}
+					Stop = true;
+					// Stopping by name before restarting keeps a single ShakeyCam running instead
+					// of stacking them.
+					StopCoroutine("ShakeyCam");
+					StartCoroutine("ShakeyCam");
+				}else{
+					Score(false, -5);
+				}
+			}
+			Vector3 Ground = Robot.position;
+			Ground.y = -5.3f;
+			Robot.position = Ground;
+			yield return null;
+		}
+		
+		if (WalkType == 0) {
+			Ani.SetBool("Walk", false);
+		}else if (WalkType == 1) {
+			Ani.SetBool("Jog", false);
+		}else if (WalkType == 2) {
+			Ani.SetBool("Run", false);
+		}else{
+			Ani.SetBool("Run", false);
+		}
+		Ani.SetBool("Idle", true);
+	}
+	
+	
+	public IEnumerator WatchSlotResult () {
+		while (true) {
+			// The layer value carries a bar count. Resetting it to 0 makes each value drop bars
+			// only once.
+			if (SlotResultPassThrough.layer != 0) {
+				StartCoroutine(DropGoldBars(SlotResultPassThrough.layer));
+				SlotResultPassThrough.layer = 0;
+			}
+			yield return null;
+		}
+	}
+	
+	public IEnumerator DropGoldBars (int Num) {
+		int z = 0;
+		while (z < Num) {
+			// Bars are spaced one unit apart around x = 300. Num 5 gives x 298 to 302.
+			GoldBars[GoldBarsIndex].position = new Vector3(300 - Num/2 + z, 10.1f, 26.65f);
+			// Pooled bars are reused, so leftover motion is cleared.
+			GoldBars[GoldBarsIndex].rigidbody.velocity = Vector3.zero;
+			GoldBars[GoldBarsIndex].collider.enabled = true;
+			GoldBars[GoldBarsIndex].rigidbody.angularVelocity = Vector3.zero;
+			GoldBars[GoldBarsIndex].gameObject.SetActive(true);
+			StartCoroutine(GoldBarShadow(GoldBarShadows[GoldBarsIndex]));
+			GoldBarsIndex ++;
+			if (GoldBarsIndex >= GoldBars.Length - 1) GoldBarsIndex = 0;
+			yield return new WaitForSeconds(0.3f);
+			z++;
+		}
+	}
+	
+	
+	public IEnumerator TurnYellECL () {
+		yield return new WaitForSeconds(2);
+		for (int i = 0; i < BulbFlares.Length; i ++) BulbFlares[i].SetActive(true);
+		FX.PlayOneShot(Zap, 0.6f);
+	}
+	
+	
+	//////////////////////
+	//NETWORK FUNCTIONS///
+	//////////////////////
+	public IEnumerator GetFriendStar () {
+		Menu.LoadingExit(Loc.L("Fetching Star"));
+		WWW URL = new WWW("http://featured.example/System/ShootingShowdown2/FeaturedPlayer.php");
+		bool WasStopped = false;
+		while (URL.isDone == false && WasStopped == false) {
+			if (Menus.SelectedButton == "EXIT") WasStopped = true;
+			yield return null;
+		}
+		if (WasStopped == false)
+		if (URL.isDone && string.IsNullOrEmpty(URL.error)) {
+			MainMenu.SetActive(false);
+			TickerMenu.SetActive(false);
+			System.DateTime PrefDate = System.DateTime.Now;
+			while (PrefDate.DayOfWeek != System.DayOfWeek.Thursday) PrefDate = PrefDate.AddDays(-1);
+			FeatureBannerDate.text = PrefDate.ToString("MMM") + " " + PrefDate.ToString("%d") + ", " + PrefDate.ToString("yyyy");
+			
+			// Fields split on "~" are name, rank, win ratio, accuracy, friends, guns and
+			// specialty. Rank must parse as an int.
+			string[] Arl = System.Text.RegularExpressions.Regex.Split(URL.text, "~");
+			FeatureMenu.SetActive(true);
+			FeatureName.text = Arl[0].ToUpper();
+			FeatureRank.text = GetRankName(int.Parse(Arl[1])) + " (" + Arl[1] + ")";
+			FeatureBadge.texture = (Texture)GetRankBadge(int.Parse(Arl[1]));	
+			FeatureStatTitles.text = Loc.L("WIN RATIO") 
+				+ "\n" + Loc.L("ACCURACY") 
+				+ "\n" + Loc.L("FRIENDS") 
+				+ "\n" + Loc.L("GUNS") 
+				+ "\n" + Loc.L("SPECIALTY");
+			FeatureStatValues.text = Arl[2] + "\n" + Arl[3] + "%" 
+				+ "\n" + Arl[4] 
+				+ "\n" + Arl[5] + "/" + Guns.AllGuns.Length 
+				+ "\n" + Arl[6];
+		}else{
+			Menu.Popup(Loc.L("Error"), Loc.L("TryLater"));
+		}
+		// Runs on every path, including EXIT.
+		Menu.Hid("Loading");
+	}
+	
+	
+	
+}
+
+
+
+/////////////////////
+///OTHER FUNCTIONS///
+/////////////////////
+[System.Serializable]
+public class BulletInfo {
+	public bool WasYou;
+	public RaycastHit RayHit;
+	public Vector3 Origin;
+	public Vector3 LocalHit;
+	
+	public BulletInfo (bool W, RaycastHit R, Vector3 O, Vector3 L) {
+		WasYou = W;
+		RayHit = R;
+		Origin = O;
+		LocalHit = L;
+	}
+}
