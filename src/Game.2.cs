@@ -288,7 +288,7 @@ public partial class Game : MonoBehaviour
 					}
 					FX.pitch = UnityEngine.Random.Range(0.95f, 1.25f);
 					FX.PlayOneShot(FireworkFuse, 10f / Vector3.Distance(transform.position, hitObject.transform.position));
-					StartCoroutine(MoveFirework(hitObject.transform));
+					StartCoroutine(LaunchFirework(hitObject.transform));
 				}
 			}
 			else if (layerIndex == 17)

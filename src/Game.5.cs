@@ -50,30 +50,6 @@ public partial class Game : MonoBehaviour
 		}
 	}
 	
-	public virtual IEnumerator DropGoldBars (int Num) {
-		GoldBarSpawn.SetActive(false);
-		Transform LastBar;
-		for (int I = 0; 0<Num ? I < Num : I > Num; I += 0<Num ? +1 : -1) {
-			if (I == 3) yield return new WaitForSeconds(0.3f);
-			GameObject NewBar = (GameObject)Instantiate(GoldBar, Vector3.zero, Quaternion.identity);
-			NewBar.transform.position = new Vector3(GoldBarSpawn.transform.position.x + UnityEngine.Random.Range(-4, 4), GoldBarSpawn.transform.position.y, GoldBarSpawn.transform.position.z);
-			NewBar.transform.eulerAngles = new Vector3(UnityEngine.Random.Range(-90, 90), UnityEngine.Random.Range(-180, 180), UnityEngine.Random.Range(-90, 90));
-			LastBar = NewBar.transform;
-			if (I == 10) GetComponent<AudioSource>().clip = CoinDispenseShort;
-			if (I == 0) GetComponent<AudioSource>().Stop();
-			GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(0.95f, 1.15f);
-			GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip, 0.9f);
-			yield return new WaitForSeconds(0.1f);
-		}
-		yield return new WaitForSeconds(2 + Num * 0.1f * 0.8f);
-		GameObject.Find("SlotMachineBrick").GetComponent<MeshCollider>().enabled = false;
-		GameObject.FindGameObjectWithTag("SlotMachine").GetComponent<SlotMachineTrigger>().enabled = false;
-		GameObject.FindGameObjectWithTag("SlotMachine").GetComponent<SlotMachineTrigger>().Doors.SetActive(false);
-		yield return new WaitForSeconds(7);
-		GameObject.Find("SlotMachineBrick").GetComponent<MeshCollider>().enabled = true;
-		GoldBarSpawn.SetActive(true);
-	}
-	
 	public virtual IEnumerator GoldBarShadow (Transform Shadow) {
 		GameObject Par = Shadow.parent.gameObject;
 		while (Par.activeInHierarchy) {
@@ -111,35 +87,6 @@ public partial class Game : MonoBehaviour
 			yield return null;
 		}
 		Obj.parent.name = "Oyster";
-	}
-	
-	public virtual IEnumerator ActivateBulbs () {
-		while (true) {
-			while (!(Menus.GameMode == 12)) yield return null;
-			for (int I = 0; I < 2000; I++) {
-				yield return null;
-				if (Time.timeScale == 1 && UnityEngine.Random.Range(0, 620) == 1) {
-					int Chosen = UnityEngine.Random.Range(0, BulbParents.Length);
-					int Num = UnityEngine.Random.Range(1, 4);
-					float Time = 0.1f;
-					if (Chosen == 0) Time = 0.2f;
-					else if (Chosen == 1) Time = 0.16f;
-					else if (Chosen == 2) Time = 0.14f;
-					else if (Chosen == 3) Time = 0.12f;
-					for (int II = 0; II < Num; II++) {
-						foreach (Transform Tran in BulbParents[Chosen].transform) {
-							if (Tran.gameObject.activeInHierarchy) {
-								StartCoroutine_Auto(HitBulb(Tran.gameObject));
-								break;
-							}
-						}
-						yield return new WaitForSeconds(Time);
-					}
-				}
-				else yield return null;
-			}
-			yield return null;
-		}
 	}
 	
 	public virtual IEnumerator HitBulb (GameObject Obj) {

@@ -47,7 +47,7 @@ public partial class Game : MonoBehaviour
 
     public virtual IEnumerator ShowFeature()
     {
-        yield return StartCoroutine(Menu.Feature());
+        yield return StartCoroutine(GetFriendStar());
     }
 
     public virtual void ShowSettings()
@@ -377,27 +377,6 @@ public partial class Game : MonoBehaviour
             yield return new WaitForSeconds(Delay);
             StartCoroutine(GameOver());
         }
-        yield break;
-    }
-
-    IEnumerator LoadGame(int Mode)
-    {
-        PlayMenuTitle.gameObject.SetActive(false);
-        if (Menus.GameMode == 0)
-        {
-            Menu.RestartMenus();
-            VersusMenu.SetActive(true);
-            VersusBadgeYou.texture = GetRankBadge(Menu.Level());
-            VersusBadgeOpp.texture = GetRankBadge(OpponentLevel);
-            VersusNameYou.text = Menus.PlayerName.ToUpper();
-            VersusNameOpp.text = Menus.OpponentName.ToUpper();
-            VersusRankYou.text = GetRankName(Menu.Level()) + " (" + Menu.Level() + ")";
-            VersusRankOpp.text = GetRankName(OpponentLevel) + " (" + OpponentLevel + ")";
-            Menus.EffectsSource.PlayOneShot(Gong, .6f);
-            yield return new WaitForSeconds(2);
-            StartCoroutine(Menu.FadeAudio(MenuMusic, 0, .2f));
-        }
-        StartCoroutine(Menu.LoadGame(Mode));
         yield break;
     }
 }

@@ -155,7 +155,7 @@ public partial class Game : MonoBehaviour {
 				foreach (Transform die in InstantiatedTargets[0].transform) die.eulerAngles = new Vector3(0, 180, 0);}
 			else if (mode == 3){ 
 				BlockSpouts.SetActive(true);
-				modeRoutine = "MoveBlockTarget";}
+				modeRoutine = "GuncrafterTargets";}
 			else if (mode == 4){
 				Scaffolding.SetActive(true);
 				ScaffoldingSplit.SetActive(true);
@@ -172,7 +172,7 @@ public partial class Game : MonoBehaviour {
 						if (part.name == "Flare"){
 							BulbFlares[flareIndex] = part.gameObject;
 							flareIndex++;}
-				StartCoroutine(ActivateBulbs());}
+				StartCoroutine(TurnYellECL());}
 			else if (mode == 6) {
 				Scaffolding.SetActive(true);
 				if (Menus.RandomSeed < 0){
@@ -187,7 +187,7 @@ public partial class Game : MonoBehaviour {
 				RobotHealth = new float[RobotMat.Length]; 
 				for (int i = 0; i < RobotMat.Length; i++) InstantiatedTargets[i] = (GameObject)Instantiate(Robot, new Vector3(0, -12, -200), Quaternion.Euler(new Vector3(0, 180)));
 				StartCoroutine(ConveyorBelt());
-				modeRoutine = "MoveRobots";}
+				modeRoutine = "RobotPopper";}
 			else if (mode == 8){
 				InstantiatedTargets[0] = (GameObject)Instantiate(ReflexTarget, new Vector3(SuiteCenter - SuiteOffset, -18, 14.8f), Quaternion.Euler(new Vector3(-90, 180, 0)));
 				InstantiatedTargets[1] = (GameObject)Instantiate(ReflexTarget, new Vector3(SuiteCenter + SuiteOffset, -18, 14.8f), Quaternion.Euler(new Vector3(-90, 180, 0)));
@@ -242,7 +242,7 @@ public partial class Game : MonoBehaviour {
 						else if (part.name == "CarIndicator" && i == 0)
 							part.gameObject.SetActive(true);
 				CarProgresses = new float[2];
-				StartCoroutine("MoveCar");}
+				StartCoroutine("CarMoveTimer");}
 				
 			else if (mode == 11) {
 				InstantiatedTargets[0] = (GameObject)Instantiate(UFO, new Vector3(SuiteCenter - SuiteOffset - 3, -4, 30), Quaternion.identity);
@@ -273,7 +273,7 @@ public partial class Game : MonoBehaviour {
 					if (part.name == "Wheel" || part.name == "Rim"){
 						part.localEulerAngles = new Vector3(0, 180, 90 * 3);}
 				TireProgresses = new float[2];
-				StartCoroutine("MoveTires");}
+				StartCoroutine("TimerWaver");}
 
 			else if (mode == 14){
 				MoleMounds.SetActive(true);

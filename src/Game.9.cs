@@ -7,108 +7,6 @@ using Random=UnityEngine.Random;
 
 public partial class Game : MonoBehaviour{
 
-	IEnumerator Start()
-	{
-		float height;
-		float delta;
-		float cmax;
-		Vector2[] targetpositions = new Vector2[2];
-		Vector2 randcenter;
-		float starttime;
-		float t;
-		int i;
-		float tt;
-		Transform[] targs;
-
-		i=0;
-		tt=0;
-		randcenter=Vector2.zero;
-		height=InstantiatedTargets[0].transform.position.z;
-		delta=InstantiatedTargets[1].transform.position.z;
-
-		starttime=Time.time;
-		t=0;
-		cmax=0;
-		targs= new Transform[] {InstantiatedTargets[0].transform,InstantiatedTargets[1].transform};
-		UFOAudio.volume=0;
-		UFOAudio.Play();
-		StartCoroutine(Menu.FadeAudio(UFOAudio,0.4f,1));
-		while (true){
-			t+=Time.deltaTime;
-			tt+=Time.deltaTime;
-			if (t>cmax){
-				// Leg length is 0.3 plus up to 2 scaled by (50 - elapsed)/40, clamped to 0.5..8
-				// seconds; at 10 s elapsed and a full sine this gives 2.3 s, and after 50 s the
-				// scale turns negative so the clamp holds it at 0.5.
-				cmax=0.3f+Mathf.Abs(Mathf.Sin(Mathf.Abs(Menus.RandomSeed)*12.4f+(i*47.1f)))*2*(50-(Time.time-starttime))/40.0f;
-				cmax=Mathf.Clamp(cmax,0.5f,8);
-
-				// Each leg lerps from a fixed snapshot, so the start points are taken only when t
-				// resets.
-				targetpositions[0]= new Vector2(targs[0].position.x, targs[0].position.z);
-				targetpositions[1]= new Vector2(targs[1].position.x, targs[1].position.z);
-			   // tt is never reset, so the sideways offset stays 0 for the first 3 seconds and
-			   // then changes every leg.
-			   if (tt>3){
-			   randcenter.x=Mathf.Cos(Mathf.Abs(Menus.RandomSeed)*14.4f+(i*13.1f))*5;
-				}
-			   randcenter.y=36+Mathf.Sin(Mathf.Abs(Menus.RandomSeed)*7.40f+(i*23.1f))*4;	
-				t=0;
-				i+=1;
-			}
-			
-			Vector3 pos0=targs[0].position;
-			Vector3 pos1=targs[1].position;
-			pos0.x=Mathf.Lerp(targetpositions[0].x,SuiteCenter-(SuiteOffset)-3+randcenter.x,Mathf.SmoothStep(0,1,t/cmax));
-			pos1.x=Mathf.Lerp(targetpositions[1].x,SuiteCenter+(SuiteOffset)+3+randcenter.x,Mathf.SmoothStep(0,1,t/cmax));
-			pos0.z=Mathf.Lerp(targetpositions[0].y,randcenter.y,Mathf.SmoothStep(0,1,t/cmax));
-			pos1.z=Mathf.Lerp(targetpositions[1].y,randcenter.y,Mathf.SmoothStep(0,1,t/cmax));
-			targs[0].position=pos0;
-			targs[1].position=pos1;
-			
-			// The height lerps from the current y each frame, so it eases in rather than following
-			// the leg's curve exactly.
-			pos0.y=Mathf.Lerp(pos0.y,OutdoorGroundPosition(InstantiatedTargets[0].transform.position.z)+Mathf.Abs(Mathf.Sin(targetpositions[0].y)*20)  ,Mathf.SmoothStep(0,1,t/cmax));
-			targs[0].position=pos0;
-			
-			// The right saucer copies the left one's height so both always hover level.
-			pos1.y=targs[0].position.y;
-			targs[1].position=pos1;
-			
-
-			// Negative speeds clamp to 0, so a saucer always spins at least 14 degrees per second.
-			targs[0].Rotate(Vector3.up*((Mathf.Clamp(LeftUFOSpeed,0,9999)*0.4f)+7)*Time.deltaTime*2);
-			targs[1].Rotate(Vector3.up*((Mathf.Clamp(RightUFOSpeed,0,9999)*0.4f)+7)*Time.deltaTime*2);
-			
-			// While above -4 the speed decays 10 per second down to -12; once below, it is zeroed
-			// and the level is pinned at -4.
-			if (height>-4){
-				LeftUFOSpeed=Mathf.Clamp(LeftUFOSpeed-Time.deltaTime*10,-12,9999);
-			}
-			else{
-				if (!(height>=-4)){
-				   LeftUFOSpeed=0;
-				   height=-4;
-				}
-			}
-			
-			if (delta>-4){
-				RightUFOSpeed=Mathf.Clamp(RightUFOSpeed-Time.deltaTime*10,-12,9999);
-			}
-			else{
-				if (!(delta>=-4)){
-				   RightUFOSpeed=0;
-				   delta=-4;
-				}
-			}
-			height+=LeftUFOSpeed*Time.deltaTime;
-			delta+=RightUFOSpeed*Time.deltaTime;
-			
-			yield return null;
-		}
-		
-	}
-	
 	IEnumerator CarMoveTimer(){
 		int carind;
 		float xcenter;
@@ -208,29 +106,6 @@ public partial class Game : MonoBehaviour{
 		}
 	}
 
-	IEnumerator ScoreTimer(int Index,float Amount,bool WasYou){
-		// Points are awarded up front: Amount 10 becomes 6 and scores 12. The roll then lasts
-		// |Amount|/1.5 seconds; zero skips both loops.
-		Amount=Amount*0.6f;
-		Score(WasYou,(int)Mathf.Round(Amount*2));
-		if (Amount>0){
-			while(Amount>0){
-				Amount=Amount-Time.deltaTime*1.5f;
-				TireProgresses[Index]=TireProgresses[Index]+Amount*Time.deltaTime*2.5f;
-				InstantiatedTargets[Index].transform.Rotate(new Vector3(Amount,0,0));
-				yield return null;
-			}
-		}
-		else{
-			while(Amount<0){
-				Amount=Amount+Time.deltaTime*1.5f;
-				TireProgresses[Index]=TireProgresses[Index]+Amount*Time.deltaTime*2.5f;
-				InstantiatedTargets[Index].transform.Rotate(new Vector3(Amount,0,0));
-				yield return null;
-			}
-		}
-	}
-	
 	IEnumerator MoleTimer(){
 		float starttime=Time.time;
 		int careermode=1;
@@ -372,8 +247,8 @@ public partial class Game : MonoBehaviour{
 			float Intensity=Mathf.Abs(Mathf.Sin(careermode+Mathf.Abs(Menus.RandomSeed)));
 			careermode+=1;
 			PlayRobotLanding=true;
-			StartCoroutine(SlideRobot(InstantiatedTargets[RobInd].transform,MatInd,Goal,Intensity));
-			StartCoroutine(SlideRobot(InstantiatedTargets[RobInd+1].transform,MatInd+1,Goal,Intensity));
+			StartCoroutine(RobotWalkOn(InstantiatedTargets[RobInd].transform,MatInd,Goal,Intensity));
+			StartCoroutine(RobotWalkOn(InstantiatedTargets[RobInd+1].transform,MatInd+1,Goal,Intensity));
 			FX.pitch=Random.Range(0.95f,1.15f);
 			FX.PlayOneShot(RobotGrind,0.8f);
 			
