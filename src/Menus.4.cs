@@ -7,7 +7,7 @@ public partial class Menus : MonoBehaviour
 	/// Builds only while FirstMenuInitialization is set. Every object gets layer 7 and is parented
 	/// to GUI3D, and LateUpdate then drives it.
 	/// </summary>
-	public override void VRCreateGUI(GameObject Target, bool IsTexture, bool IsDarkOrExit)
+	public virtual void VRCreateGUI(GameObject Target, bool IsTexture, bool IsDarkOrExit)
 	{
 		// If VR isn't active, don't bother.
 		if (!IsVR) { return; }
@@ -95,7 +95,7 @@ public partial class Menus : MonoBehaviour
 	}
 
 	// Fix GUI for VR
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		// Do stuff if VR is active
 		if (IsVR)
@@ -477,7 +477,7 @@ public partial class Menus : MonoBehaviour
 	}
 
 	// Assign Loading Variables
-	public override void InitializeLoading()
+	public virtual void InitializeLoading()
 	{ // The presence of the Loading menu dictates the need to assign variables.
 		// Without a Loading menu these fields stay unassigned, and the Loading calls below would
 		// have nothing to act on.
@@ -492,7 +492,7 @@ public partial class Menus : MonoBehaviour
 		}
 	}
 	// Initiate Loading
-	public override void Loading(string TheText) // If we didn't exit, we need to be able to update the "Loading" text.
+	public virtual void Loading(string TheText) // If we didn't exit, we need to be able to update the "Loading" text.
 	{ // Change the text, as well as begin the wheel spinning animation.
 		// Every call starts another CycleWheel coroutine.
 		LoadingExitButton.SetActive(false);
@@ -500,21 +500,21 @@ public partial class Menus : MonoBehaviour
 		LoadingText.text = TheText.ToUpper();
 		StartCoroutine(CycleWheel());
 	}
-	public override void LoadingDark(string TheText)
+	public virtual void LoadingDark(string TheText)
 	{ // Change the text, as well as begin the wheel spinning animation.
 		LoadingExitButton.SetActive(false);
 		LoadingDarkButton.SetActive(true);
 		LoadingText.text = TheText.ToUpper();
 		StartCoroutine(CycleWheel());
 	}
-	public override void LoadingExit(string TheText)
+	public virtual void LoadingExit(string TheText)
 	{ // Change the text, as well as begin the wheel spinning animation.
 		LoadingExitButton.SetActive(true);
 		LoadingDarkButton.SetActive(false);
 		LoadingText.text = TheText.ToUpper();
 		StartCoroutine(CycleWheel());
 	}
-	public override void LoadingExit(string TheText, string MatchText)
+	public virtual void LoadingExit(string TheText, string MatchText)
 	{ // Change the text, as well as begin the wheel spinning animation.
 		LoadingExitButton.SetActive(true);
 		LoadingDarkButton.SetActive(false);
@@ -523,7 +523,7 @@ public partial class Menus : MonoBehaviour
 		StartCoroutine(CycleWheel()); 
 	}
 	// Spinning wheel Animation
-	public override IEnumerator CycleWheel()
+	public virtual IEnumerator CycleWheel()
 	{
 		Sho("Loading"); // Show the Loading menu
 		float Counter = 0;
@@ -541,7 +541,7 @@ public partial class Menus : MonoBehaviour
 	}
 
 	// Assign Popup Variables
-	public override void InitializePopup()
+	public virtual void InitializePopup()
 	{ // Assign Popup Image and Text variables from both GameObject->GUITexture and GameObject->GUIText Parents.
 		PopupImage = Get("PopupImage").guiTexture;
 		PopupHeadText = Get("PopupHeadText").guiText;
@@ -553,42 +553,42 @@ public partial class Menus : MonoBehaviour
 	}
 
 	// Initiate Popup Screens
-	public override void Popup(string TheHeadText, string TheText)
+	public virtual void Popup(string TheHeadText, string TheText)
 	{ // Show the Zero button version of the Popup menu.
 		// PopupType 3 is the only type that keeps PopupShareHolder visible. See ShowPopup.
 		PopupType = 0; ShoRec("PopupZero");
 		ShowPopup(TheHeadText, TheText, string.Empty, false);
 	}
-	public override void Popup1(string TheHeadText, string TheText, string Instance)
+	public virtual void Popup1(string TheHeadText, string TheText, string Instance)
 	{ // Show the 1 button version of the Popup menu with standard text "OK" for the button.
 		PopupType = 1; ShoRec("PopupOne"); Popup1Text.text = Loc.L("OK").ToUpper();
 		ShowPopup(TheHeadText, TheText, Instance, false);
 	}
-	public override void Popup1(string TheHeadText, string TheText, string Instance, string ButtonOne)
+	public virtual void Popup1(string TheHeadText, string TheText, string Instance, string ButtonOne)
 	{ // Show the 1 button version of the Popup menu with wanted text for button (ie "Share")
 		PopupType = 1; ShoRec("PopupOne"); Popup1Text.text = ButtonOne.ToUpper();
 		ShowPopup(TheHeadText, TheText, Instance, false);
 	}
-	public override void Popup2(string TheHeadText, string TheText, string Instance)
+	public virtual void Popup2(string TheHeadText, string TheText, string Instance)
 	{ // Show the 2 button version of the Popup menu with standard text "Yes" and "No" for the two buttons.
 		PopupType = 2; ShoRec("PopupTwo"); PopupTwo1Text.text = Loc.L("Yes").ToUpper();
 		PopupTwo2Text.text = Loc.L("No").ToUpper();
 		ShowPopup(TheHeadText, TheText, Instance, false);
 	}
-	public override void Popup2(string TheHeadText, string TheText, string Instance, string ButtonOne, string ButtonTwo)
+	public virtual void Popup2(string TheHeadText, string TheText, string Instance, string ButtonOne, string ButtonTwo)
 	{ // Show the 2 button version of the Popup menu with wanted text for the two buttons (ie "Yes!" "No :(" )
 		PopupType = 2; ShoRec("PopupTwo"); PopupTwo1Text.text = ButtonOne.ToUpper();
 		PopupTwo2Text.text = ButtonTwo.ToUpper();
 		ShowPopup(TheHeadText, TheText, Instance, false);
 	}
-	public override void PopupShare(string TheHeadText, string TheText, string Instance)
+	public virtual void PopupShare(string TheHeadText, string TheText, string Instance)
 	{ // Show the share screen, note the speical "PopupShare" menu height.
 		PopupType = 3; ShoRec("PopupShare"); 
 		ShowPopup(TheHeadText, TheText, Instance, false);
 	}
 	
 	// Show the Popup menu and begin it's sound, this only occurs by the above "Initiate Popup Screens" methods.
-	public override void ShowPopup(string TheHeadText, string TheText, string Instance, bool DontBreakText)
+	public virtual void ShowPopup(string TheHeadText, string TheText, string Instance, bool DontBreakText)
 	{
 		if (PopupType != 3 && PopupShareHolder != null) { PopupShareHolder.SetActive(false); }
 		PopupInstance = Instance;
@@ -604,7 +604,7 @@ public partial class Menus : MonoBehaviour
 		}
 	}
 	// What happens when the popup screen is pressed, by GUIButton.
-	public override void PopupWasPressed(string Name)
+	public virtual void PopupWasPressed(string Name)
 	{ // Hide the popup menu and perform corresponding actions based on the Popup screen type.
 		// PopupInstance is matched by exact string, such as "Rate" from RateApp.
 		if (Name == "PopupTwo1")
@@ -636,14 +636,14 @@ public partial class Menus : MonoBehaviour
 		else if (Name == "PopupShareFacebook") { HidRec("Popup"); } 
 		else if (Name == "PopupShareTwitter") { HidRec("Popup"); }
 	}
-	public override void RateApp()
+	public virtual void RateApp()
 	{ // This is the message of the Rate App popup
 		// The first button, "Rate", arrives as PopupTwo1 and opens the store.
 		Menu.Popup2(Loc.L("RateHead"), Loc.L("RateBody"), "Rate", Loc.L("Rate"), Loc.L("No"));
 	}
 
 	// Fading Related Things
-	public override void InitializeFade()
+	public virtual void InitializeFade()
 	{ // Create the GUITexture for the fade effect, used for transitioning between menus tranquilly
 		var FadeParent = new GameObject("Fade");
 		FadeParent.layer = GUI.layer;
@@ -663,7 +663,7 @@ public partial class Menus : MonoBehaviour
 		LightTexture.Apply();
 	}
 	// This is for fading from/to the current transparency to wanted transparency.
-	public override IEnumerator Fade(float TargetAlpha)
+	public virtual IEnumerator Fade(float TargetAlpha)
 	{ // Same thing but with the default speed.
 		FadeTexture.texture = DarkTexture;
 		FadeSpeed = 0.4f;
@@ -672,28 +672,28 @@ public partial class Menus : MonoBehaviour
 		StopCoroutine("FadeInOut");
 		yield return StartCoroutine("FadeInOut", TargetAlpha);
 	}
-	public override IEnumerator Fade(float TargetAlpha, float Speed)
+	public virtual IEnumerator Fade(float TargetAlpha, float Speed)
 	{ // Starts fading to the wanted transparency with wanted speed.
 		FadeTexture.texture = DarkTexture;
 		FadeSpeed = Speed;
 		StopCoroutine("FadeInOut");
 		yield return StartCoroutine("FadeInOut", TargetAlpha);
 	}
-	public override IEnumerator FadeLight(float TargetAlpha)
+	public virtual IEnumerator FadeLight(float TargetAlpha)
 	{ // Same thing but with the default speed.
 		FadeTexture.texture = LightTexture;
 		FadeSpeed = 0.4f;
 		StopCoroutine("FadeInOut");
 		yield return StartCoroutine("FadeInOut", TargetAlpha);
 	}
-	public override IEnumerator FadeLight(float TargetAlpha, float Speed)
+	public virtual IEnumerator FadeLight(float TargetAlpha, float Speed)
 	{ // Starts fading to the wanted transparency with wanted speed.
 		FadeTexture.texture = LightTexture;
 		FadeSpeed = Speed;
 		StopCoroutine("FadeInOut");
 		yield return StartCoroutine("FadeInOut", TargetAlpha);
 	}
-	public override IEnumerator FadeInOut(float TargetAlpha)
+	public virtual IEnumerator FadeInOut(float TargetAlpha)
 	{
 		if (IsVR) { VRFade.renderer.sharedMaterial.mainTexture = FadeTexture.texture; }
 		var CurrentAlpha = FadeTexture.color.a; // Store the CurrentAlpha
@@ -731,7 +731,7 @@ public partial class Menus : MonoBehaviour
 		IsFadingOut = false; // We've finished, make sure this is false or BootFadeInOut will be stuck in waiting
 	}
 
-	public override void InitializeAudio()
+	public virtual void InitializeAudio()
 	{
         EffectsSource = gameObject.AddComponent("AudioSource") as AudioSource;
 		Mute = Saver.GetBoolean("Mute");

@@ -224,7 +224,7 @@ public virtual void LeaderboardsSetup()
 
 public virtual IEnumerator LeaderboardsCall()
 {
-	yield return 0;
+	return new fd(this).GetEnumerator();
 }
 
 public virtual void LeaderboardsGotScores(string[] Message)
@@ -631,7 +631,7 @@ public virtual void CheckUnlocks()
 
 public virtual IEnumerator ClaimPrizeHit(bool VersionCheckBeSureToHandlePrizesInPrizeClaimed)
 {
-	yield return 0;
+	return new ff(this).GetEnumerator();
 }
 
 public virtual void RequestFailed()

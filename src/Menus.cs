@@ -33,6 +33,12 @@ public partial class Menus : MonoBehaviour
 	[System.NonSerializedAttribute]
 	public static int GameMode;
 	
+	public static class GameModes
+	{
+		//	Mode 0 is the menu, where the guns do not fire
+		public const int Campaign = 0;
+	}
+	
 	[System.NonSerializedAttribute]
 	public static int LastMode;
 	
@@ -359,7 +365,7 @@ public partial class Menus : MonoBehaviour
 	public static bool RetrievedAndroidStorefrontThisSession = false;
 	
 	[System.NonSerializedAttribute]
-	public static AndroidStorefronts RetainedAndroidStorefront = null;
+	public static AndroidStorefronts RetainedAndroidStorefront = default(AndroidStorefronts);
 	
 	[System.NonSerializedAttribute]
 	public static bool PlatformUsesOwnNotifications = false;
@@ -506,7 +512,7 @@ public partial class Menus : MonoBehaviour
 	
 	private delegate void KeyboardCheckCallback(GameObject Target, Array Arguments);
 	
-	private KeyboardCheckCallback CheckFunction;
+	private Func<string, string> CheckFunction;
 	
 	private int MaxLength;
 	
@@ -618,7 +624,7 @@ public partial class Menus : MonoBehaviour
 		SendMessage("ResetVariables", SendMessageOptions.DontRequireReceiver);
 		StartCoroutine_Auto(Fade(0));
 		LoadingGame = false;
-		SendMessage("SetupGame", Mode, SendMessageOptions.DontRequireReceiver);
+		SendMessage("ShowGame", Mode, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public static void GenerateRandom()
@@ -641,7 +647,7 @@ public partial class Menus : MonoBehaviour
 	public virtual void InitializeTouch()
 	{
 		Touches = new CustomTouch[0];
-		StartCoroutine_Auto(CheckController());
+		StartCoroutine_Auto(new ef(this).GetEnumerator());
 		RecentlyHighlighted = new List<GameObject>();
 		return;
 	}

@@ -6,7 +6,30 @@ using UnityScript.Lang;
 
 public partial class Menus  {
 	internal sealed partial class ef : global::Boo.Lang.GenericGenerator<object> {
+		internal global::Menus self;
+
+		public ef(global::Menus self_) {
+				self = self_;
+			}
+
+		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
+				return new global::Menus.ef.eg(self);
+			}
 		internal sealed partial class eg : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+			internal int aer, aes, aeu;
+
+			internal global::System.Collections.Generic.List<global::UnityEngine.GameObject> aet;
+
+			internal global::UnityEngine.GameObject aev;
+
+			internal float aew, aex;
+
+			internal global::Menus aey;
+
+			public eg(global::Menus self_) {
+					aey = self_;
+				}
+
 			public override bool MoveNext() {
 				if (_state == 1) return false;
 				if (global::UnityEngine.Input.GetJoystickNames().Length > 0) Menus.IsController = true; else {
@@ -115,65 +138,6 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class eh : global::Boo.Lang.GenericGenerator<object> {
-		internal global::Menus self;
-
-		public eh(global::Menus self_) {
-				self = self_;
-			}
-
-		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.eh.ei(self);
-			}
-		[Serializable]
-		internal sealed class ei : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
-			internal global::UnityEngine.Material afa;
-
-            internal global::UnityEngine.Texture2D afb;
-
-            internal global::UnityEngine.Texture2D afc;
-
-            internal int afd;
-
-            internal global::UnityScript.Lang.Array afe;
-
-            internal int aff;
-
-            internal int afg;
-
-            internal int afh;
-
-            internal int afi;
-
-            internal global::UnityEngine.GUIText[] afj;
-
-            internal global::UnityEngine.Vector3[] afk;
-
-            internal global::UnityEngine.Vector2[] afl;
-
-            internal bool[] afm;
-
-            internal bool[] afn;
-
-            internal global::UnityEngine.Transform[] afo;
-
-            internal int afp;
-
-            internal int afq;
-
-            internal global::UnityEngine.Material[] afr;
-
-            internal int afs;
-
-            internal global::Menus aft;
-
-			public ei(global::Menus self_) {
-					aft = self_;
-				}
-		}
-	}
-
-	[Serializable]
 	internal sealed class en : global::Boo.Lang.GenericGenerator<object> {
 		internal global::Menus self;
 
@@ -247,7 +211,7 @@ public partial class Menus  {
 					self.BoardsRightScore.text = string.Empty;
 					return Yield(2, new global::UnityEngine.WaitForSeconds(0.65f));
 				}
-				self.GetScores(Menus.CurrentBoard + 1, new global::CompilerGenerated.gq(((global::Menus)self).LeaderboardsGotScores), new CompilerGenerated.gp(((global::Menus)self).LeaderboardsScoresFailed));
+				self.GetScores(Menus.CurrentBoard + 1, self.LeaderboardsGotScores, self.LeaderboardsScoresFailed);
 				YieldDefault(1);
 				return false;
 			}}
@@ -294,7 +258,7 @@ public partial class Menus  {
 				deviceTag = Settings.DeviceID;
 				deviceTag = WWW.EscapeURL(deviceTag);
 				verifyCode = ((deviceTag.Length+2)*(deviceTag.Length+5)*(deviceTag.Length+1));
-				self.StartCoroutine_Auto(self.CallScript(App.SystemName + "/claiming.php?tag=" + deviceTag + "&vcode=" + verifyCode, new global::CompilerGenerated.gq(((global::Menus)self).DataLoaded), new CompilerGenerated.gp(((global::Menus)self).RequestFailed)));
+				self.StartCoroutine_Auto(self.CallScript(App.SystemName + "/claiming.php?tag=" + deviceTag + "&vcode=" + verifyCode, self.DataLoaded, self.RequestFailed));
 				YieldDefault(1);
 				return false;
 			}}
@@ -615,86 +579,5 @@ public partial class Menus  {
 				YieldDefault(1);
 				return false;
 			}}
-	}
-
-	[Serializable]
-	internal sealed class gb : global::Boo.Lang.GenericGenerator<object> {
-		internal string script;
-
-		internal CompilerGenerated.gq returnFunction;
-
-		internal CompilerGenerated.gp failFunction;
-
-		public gb(string script, CompilerGenerated.gq returnFunction, CompilerGenerated.gp failFunction) {
-				this.script = script;
-				this.returnFunction = returnFunction;
-				this.failFunction = failFunction;
-			}
-
-		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.gb.gc(script, returnFunction, failFunction);
-			}
-		[Serializable]
-		internal sealed class gc : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
-			internal float elapsed;
-
-            internal global::UnityEngine.WWW request;
-
-            internal string[] response;
-
-            internal string script;
-
-            internal CompilerGenerated.gq returnFunction;
-
-            internal CompilerGenerated.gp failFunction;
-
-			public gc(string script, CompilerGenerated.gq returnFunction, CompilerGenerated.gp failFunction) {
-					this.script = script;
-					this.returnFunction = returnFunction;
-					this.failFunction = failFunction;
-				}
-
-			public override bool MoveNext() {
-				if (_state == 1) return false;
-				if (_state != 2) {
-					elapsed = 0;
-					request = new WWW("http://games.example/System/" + script);
-				}
-				if (!request.isDone && elapsed < 16) {
-					elapsed = elapsed + global::UnityEngine.Time.deltaTime;
-					return YieldDefault(2);
-				}
-				if (!request.isDone || !string.IsNullOrEmpty(request.error)) {
-					if (failFunction != null) failFunction.Invoke();
-				} else {
-					response = request.text.Split(':');
-					if (returnFunction != null) returnFunction.Invoke(response);
-				}
-				YieldDefault(1);
-				return false;
-			}}
-	}
-
-	[Serializable]
-	internal sealed partial class gd : global::Boo.Lang.GenericGenerator<object> {
-		internal global::UnityEngine.GUIText targetText;
-
-		internal int maxLength;
-
-		internal CompilerGenerated.gr checkFunction;
-
-		internal global::Menus self;
-
-		public gd(global::UnityEngine.GUIText TheTargetText, int TheMaxLength, CompilerGenerated.gr TheCheckFunction, global::Menus self_)
-		 {
-				targetText = TheTargetText;
-				maxLength = TheMaxLength;
-				checkFunction = TheCheckFunction;
-				self = self_;
-			}
-
-		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.gd.ge(targetText, maxLength, checkFunction, self);
-			}
 	}
 }

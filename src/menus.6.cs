@@ -77,36 +77,7 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	public IEnumerator ReportYourSimData() {
-		if(RematchData.length > 0) {
-			var CurrentData = RematchData[0].ToString();
-			var CurrentDatas = CurrentData.Split(',');
-			Advantage = int.Parse(CurrentDatas[0]);
-			Bot = int.Parse(CurrentDatas[1]);
-			StartCoroutine(LoadGame(int.Parse(CurrentDatas[2])));
-			RematchData.RemoveAt(0);
-		} else {
-			var Form = new WWWForm();
-			Form.AddField("SystemName", App.MultiplayerName);
-			Form.AddField("DeviceID", Settings.DeviceID);
-			Form.AddField("GameMode", NextMode.ToString());
-			Form.AddField("OpponentDatabaseID", OpponentDatabaseID);
-			Form.AddField("Advantage", Advantage);
-			Form.AddField("Level", Level());
-			Form.AddField("Wins", Saver.GetInt("totalWins"));
-			Form.AddField("Losses", Saver.GetInt("totalLosses"));
-			var Call = new WWW("http://evbebex.example/System/" + App.SystemName + "/GameRetrieve.php", Form);
-			yield return Call;
-			if(String.IsNullOrEmpty(Call.error)) if(Call.text==String.Empty) StartCoroutine(LoadGame(0));
-				else{
-					RematchData = new UnityScript.Lang.Array(Regex.Split(Call.text, ",,,,,,,,"));
-					var CurrentData = RematchData[0].ToString();
-					var CurrentDatas = CurrentData.Split(',');
-					Advantage = int.Parse(CurrentDatas[0]);
-					Bot = int.Parse(CurrentDatas[1]);
-					StartCoroutine(LoadGame(int.Parse(CurrentDatas[2])));
-					RematchData.RemoveAt(0);
-				} else StartCoroutine(LoadGame(0));
-		}
+		return new fl(this).GetEnumerator();
 	}
 	
 	public void StartMatch(string Message) {
