@@ -53,6 +53,10 @@ public partial class Game : UnityEngine.MonoBehaviour
         }
         SendMessage("ShowConfirmQuitMenu");
     }
+    public virtual void ShowConfirmQuitMenu()
+    {
+        Menu.Popup2(Loc.L("Quit"), Loc.L("QuitSure"), "Quit");
+    }
     public virtual System.Collections.IEnumerator BeginGame(int Mode)
     {
         HU.gameObject.SetActive(false);

@@ -80,6 +80,7 @@ public partial class Game : MonoBehaviour
             {
                 if (Menus.PopupInstance == "Paused") StartCoroutine(Menu.LoadGame(0));//Quit from pause
                 else if (Menus.PopupInstance == "ChanceNotEnough") ShowStore();//not enough for chance -> shop
+                else if (Menus.PopupInstance == "Quit") Application.Quit();//quit from the main menu's back key
                 
             }
             else if (Name == "PopupTwo2")//no

@@ -66,7 +66,7 @@ public partial class Game : MonoBehaviour {
 			transform.position = new Vector3(3, 1, 10);
 			StartCoroutine("CameraSway");
 			Menu.Highlight("MainPlay");
-			if( Menus.FirstOpen ) Menus.FirstOpen = false;
+			if( Menus.FirstOpen ) { Menus.FirstOpen = false; if( Menus.PlayerName == string.Empty ) StartCoroutine(Tutorial()); }
 			MainBonus.enabled = false;
 			if( NextMatchIsBonus() > 0 ) MainBonus.enabled = true;
 			if( Menus.LastMode != 0 && NextMatchIsBonus() > 0 ) Menu.Popup(Loc.L("BonusMatch"), Loc.L("BonusMatchBody") );

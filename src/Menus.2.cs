@@ -78,7 +78,9 @@ public partial class Menus : UnityEngine.MonoBehaviour
 		}
 		if (Input.GetKeyDown(KeyCode.Escape) == true)
 		{
-			// Escape skips all touch and controller handling this frame, after the input snapshot.
+			// Escape skips all touch and controller handling this frame, after the input snapshot,
+			// and goes to the back-key handler instead.
+			SendMessage("EscapeAction");
 			return;
 		}
 		//	We'll check if something is activated
@@ -827,7 +829,43 @@ public partial class Menus : UnityEngine.MonoBehaviour
 		//	Resizes every GUIText to match the current Resolution
 		//	Adds all buttons to an array
 		//	Stores the original Name of each GUITexture object in an array, and appends the proper letters for pixel perfect resizing if needed
+		MenusArray = new UnityScript.Lang.Array();
+		ParentsArray = new UnityScript.Lang.Array();
+		ChildrenArray = new UnityScript.Lang.Array();
+		ButtonsArray = new UnityScript.Lang.Array();
+		ButtonsTouchZonesArray = new UnityScript.Lang.Array();
+		ScrollsArray = new UnityScript.Lang.Array();
+		ScrollsDirectionArray = new UnityScript.Lang.Array();
+		ScrollsLimitArray = new UnityScript.Lang.Array();
+		GUITextsArray = new UnityScript.Lang.Array();
+		GUITexturesArray = new UnityScript.Lang.Array();
+		OriginalTexturePositions = new UnityScript.Lang.Array();
+		OriginalTextPositions = new UnityScript.Lang.Array();
+		OriginalTextSizes = new UnityScript.Lang.Array();
+		//	EXIT and DARK overlays and the fade use a 1x1 black texture
+		DarkTexture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+		DarkTexture.SetPixel(0, 0, new Color(0, 0, 0, 1));
+		DarkTexture.Apply();
 		TraverseMenuHierarchy(GUI.transform);
+		//	Awake goes on into InitializePopup and the rest at once, and they find menus by their bare names, so the lists are built before the wait
+		Parents = BuiltinArray<GameObject>(ParentsArray);
+		Children = BuiltinArray<GameObject>(ChildrenArray);
+		Buttons = BuiltinArray<GameObject>(ButtonsArray);
+		ButtonsTouchZones = BuiltinArray<Vector2>(ButtonsTouchZonesArray);
+		Scrolls = BuiltinArray<GameObject>(ScrollsArray);
+		ScrollsDirection = BuiltinArray<bool>(ScrollsDirectionArray);
+		MenuObjects = BuiltinArray<GameObject>(MenusArray);
+		OriginalMenuNames = new string[MenuObjects.Length];
+		//	RestartMenus puts back the state after this setup: every first level menu hidden, everything inside them as it is now
+		adt = MenuObjects;
+		OriginalState = new bool[adt.Length];
+		for (int i = 0; i < MenuObjects.Length; i++)
+		{
+			OriginalMenuNames[i] = MenuObjects[i].name;
+			OriginalState[i] = MenuObjects[i].activeSelf && MenuObjects[i].transform.parent != GUI.transform;
+			//	Here we remove the tags that follow the first space
+			MenuObjects[i].name = MenuObjects[i].name.Split(" "[0])[0];
+		}
 		//	We wait 1 frame until we finish setting everything up and put everything back in place
 		yield return null;
 		//	We disable all object in MenusArray besides the first level Children, then:
@@ -837,6 +875,35 @@ public partial class Menus : UnityEngine.MonoBehaviour
 		//	What this means for you: USE EMPTY GAME OBJECTS IN THE HIERACHY OF EVERY BUTTON YOU WANT TO RESIZE
 		FirstTime = true;
 		ResizeMenus();
+	}
+	
+	public virtual void ResizeMenus()
+	{
+		//	The first time, every first level menu is hidden (the code shows the ones it wants) and resolution changes are watched from now on
+		if (FirstTime)
+		{
+			for (int i = 0; i < MenuObjects.Length; i++)
+			{
+				if (MenuObjects[i].transform.parent == GUI.transform)
+				{
+					MenuObjects[i].SetActive(false);
+				}
+			}
+			StartCoroutine_Auto(DetectResolutionChanges());
+		}
+		FirstTime = false;
+		//	Later passes restore the recorded positions instead of recording them again
+		FirstMenuInitialization = false;
+	}
+	
+	public static T[] BuiltinArray<T>(UnityScript.Lang.Array Source)
+	{
+		T[] Builtin = new T[Source.length];
+		for (int i = 0; i < Builtin.Length; i++)
+		{
+			Builtin[i] = (T)Source[i];
+		}
+		return Builtin;
 	}
 	
 	public virtual void ResolutionChanged()

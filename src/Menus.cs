@@ -163,7 +163,7 @@ public partial class Menus : MonoBehaviour
 	
 	private Array ButtonsArray = null;
 	
-	private GameObject[] Buttons = null;
+	private GameObject[] Buttons = new GameObject[0];
 	
 	private Array ButtonsTouchZonesArray = null;
 	
@@ -190,7 +190,11 @@ public partial class Menus : MonoBehaviour
 	
 	private bool FirstMenuInitialization = true;
 	
+	private bool FirstTime;
+	
 	private string[] OriginalMenuNames = null;
+	
+	private GameObject[] MenuObjects = null;
 	
 	private Array OriginalTexturePositions = null;
 	
