@@ -53,6 +53,10 @@ public partial class Game : UnityEngine.MonoBehaviour
         }
         SendMessage("ShowConfirmQuitMenu");
     }
+    public virtual void ShowConfirmQuitMenu()
+    {
+        Menu.Popup2(Loc.L("Quit"), Loc.L("QuitSure"), "Quit");
+    }
     public virtual System.Collections.IEnumerator BeginGame(int Mode)
     {
         HU.gameObject.SetActive(false);
@@ -291,157 +295,6 @@ public partial class Game : UnityEngine.MonoBehaviour
                 RankedUpUnlock.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Loc.L("NewMap").ToUpper(), ": "), ModeNames[i]);
                 break;
             }
-    }
-    public virtual System.Collections.IEnumerator GameOver()
-    {
-        Menu.RestartMenus();
-        Guns.AllowFireReload = false;
-        HU.gameObject.SetActive(false);
-        Menu.VRToggleDot(true);
-        Menus.EffectsSource.PlayOneShot(Gong, 0.6f);
-        GameOverMenu.SetActive(true);
-        TickerMenu.SetActive(true);
-        Menus.GameEnded = true;
-        StartCoroutine_Auto(Menu.ReportYourSimData());
-        GameOverRematch.color = new UnityEngine.Color(0.5F, 0.5F, 0.5F, 0.5F);
-        GameOverRematchText.material.color = Menu.Colors[7].Col;
-        GameOverSpeech.text = "...";
-        GameOverNameYou.text = Menus.PlayerName.ToUpper();
-        GameOverNameOpp.text = Menus.OpponentName.ToUpper();
-        GameOverScoreYou.text = ScoreYou.ToString();
-        GameOverScoreOpp.guiText.text = ScoreOpp.ToString();
-        StopCoroutine("SimMatch");
-        int CoinsEarned = default(int);
-        int VictoryBonus = default(int);
-        int WinStreakBonus = default(int);
-        int PerformanceBonus = default(int);
-        if (Menus.GameMode > 0)
-        {
-            GameOverRetry.gameObject.SetActive(false);
-            GameOverRematch.gameObject.SetActive(true);
-            GameOverSpeechBubble.gameObject.SetActive(true);
-            StartCoroutine_Auto(Menu.RematchProcessBegan());
-        }
-        else
-        {
-            GameOverRetry.gameObject.SetActive(true);
-            GameOverRematch.gameObject.SetActive(false);
-            GameOverSpeechBubble.gameObject.SetActive(false);
-            GameOverHeaderText.text = Loc.L("Game Over").ToUpper();
-            GameOverHeaderText.material.color = Menu.Colors[14].Col;
-            GameOverNameOpp.text = string.Empty;
-            GameOverScoreOpp.text = string.Empty;
-        }
-        if (UnityEngine.Mathf.Abs(Menus.GameMode) >= IndoorModes + OutdoorModes + 1)
-        {
-            GameOverRetry.gameObject.SetActive(false);
-            GameOverRematch.gameObject.SetActive(false);
-            GameOverSpeechBubble.gameObject.SetActive(false);
-        }
-        else { Saver.Set("NonBonusGames", Saver.GetInt("NonBonusGames") + 1); }
-        if (Menus.GameMode > 0)
-            if (ScoreYou > ScoreOpp)
-            {
-                CoinsEarned = 10;
-                Saver.Set("WinStreak", Saver.GetInt("WinStreak") + 1);
-                VictoryBonus = 100;
-                WinStreakBonus = UnityEngine.Mathf.Clamp(20 * Saver.GetInt("WinStreak"), 0, 80);
-                PerformanceBonus = UnityEngine.Random.Range(40, 99);
-                GameOverHeaderText.text = Loc.L("Victory").ToUpper();
-                GameOverHeaderText.material.color = Menu.Colors[3].Col;
-                Menus.Score("totalWins");
-                WonLastGame = true;
-            }
-            else if (ScoreYou < ScoreOpp)
-            {
-                CoinsEarned = 4;
-                Saver.Set("WinStreak", 0);
-                PerformanceBonus = UnityEngine.Random.Range(1, 60);
-                GameOverHeaderText.text = Loc.L("Defeat").ToUpper();
-                GameOverHeaderText.material.color = Menu.Colors[13].Col;
-                Saver.Set("totalLosses", Saver.GetInt("totalLosses") + 1);
-                WonLastGame = false;
-            }
-            else
-            {
-                CoinsEarned = 6;
-                PerformanceBonus = UnityEngine.Random.Range(20, 60);
-                GameOverHeaderText.text = Loc.L("Draw").ToUpper();
-                GameOverHeaderText.material.color = Menu.Colors[14].Col;
-                WonLastGame = false;
-            }
-        else
-        {
-            CoinsEarned = 5;
-            PerformanceBonus = UnityEngine.Random.Range(1, 99);
-            if (ScoreYou == 0) PerformanceBonus = 0;
-        }
-        GameOverStatValues.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(VictoryBonus.ToString(), "\n"), WinStreakBonus.ToString()), "\n"), PerformanceBonus.ToString());
-        if (ScoreYou > Saver.GetInt(App.Leaderboards[UnityEngine.Mathf.Abs(Menus.GameMode) - 1 + NonModeBoards].ID))
-        {
-            GameOverHighScore.enabled = true;
-            Menus.HighScore(App.Leaderboards[UnityEngine.Mathf.Abs(Menus.GameMode) - 1 + NonModeBoards].ID, ScoreYou);
-        }
-        else { GameOverHighScore.enabled = false; }
-        int XPEarned = VictoryBonus + WinStreakBonus + PerformanceBonus;
-        float PreviousProgress = Menu.Progress();
-        int PreviousLevel = Menu.Level();
-        AddXP(XPEarned);
-        StartCoroutine_Auto(GameOverXPBar(PreviousProgress, Menu.Progress(), (!(PreviousLevel == Menu.Level()))));
-        float fillWidth = UnityEngine.Mathf.Clamp(GameOverFill.pixelInset.width + UnityEngine.Time.deltaTime * Settings.DPI / 2.5F, 0, Menu.Progress() * 234.5f * Settings.Scale);
-        UnityEngine.Rect fillInset = GameOverFill.pixelInset;
-        fillInset.width = fillWidth;
-        GameOverFill.pixelInset = fillInset;
-        float earnedX = GameOverFill.pixelInset.x + GameOverFill.pixelInset.width;
-        UnityEngine.Rect earnedInset = GameOverFillEarned.pixelInset;
-        earnedInset.x = earnedX;
-        GameOverFillEarned.pixelInset = earnedInset;
-        float earnedWidth = UnityEngine.Mathf.Clamp(XPEarned * 1F / Menu.ExperienceForCompletingLevel(Menu.Level()) * 234.5f * Settings.Scale, 0, 234.5f * Settings.Scale - GameOverFill.pixelInset.width);
-        earnedInset = GameOverFillEarned.pixelInset;
-        earnedInset.width = earnedWidth;
-        GameOverFillEarned.pixelInset = earnedInset;
-        GameOverRank.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("(", Menu.Level().ToString()), ")");
-        GameOverRankTitlePrevious.text = GetRankName(Menu.Level());
-        GameOverBadgePrevious.texture = GetRankBadge(Menu.Level());
-        GameOverRankTitleNext.text = GetRankName(Menu.Level() + 1);
-        GameOverBadgeNext.texture = GetRankBadge(Menu.Level() + 1);
-        GameOverRankProgress.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition((Menu.Experience() - Menu.TotalExperienceAtLevel(Menu.Level())).ToString(), " / "), Menu.ExperienceForCompletingLevel(Menu.Level()).ToString()), " XP");
-        CoinsEarned += ExtraGoldEarned;
-        if (Saver.GetBoolean("Doubler")) CoinsEarned *= 2;
-        Menus.Score("careerCoins", CoinsEarned);
-        int InterimCoins = 0;
-        int InterimXP = 0;
-        int OrigialCoins = Saver.GetInt("Currency");
-        AddCurrency(CoinsEarned);
-        IncrementerSource.Play();
-        while (InterimCoins < CoinsEarned || InterimXP < XPEarned)
-        {
-            if (InterimCoins < CoinsEarned) InterimCoins++;
-            if (XPEarned - InterimXP > 10) InterimXP += 4; else InterimXP++;
-            TickerCurrencyText.text = (OrigialCoins + InterimCoins).ToString();
-            GameOverFinalCurrency.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", InterimCoins.ToString());
-            yield return null;
-        }
-        IncrementerSource.Stop();
-        CoinAudio.Play();
-    }
-    public virtual System.Collections.IEnumerator GameOverXPBar(float PreviousProgress, float NewProgress, bool GainedLevel)
-    {
-        GameOverRankProgress.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition((Menu.Experience() - Menu.TotalExperienceAtLevel(Menu.Level())).ToString(), " / "), Menu.ExperienceForCompletingLevel(Menu.Level()).ToString());
-        float StartingWidth = default(float);
-        if (GainedLevel) StartingWidth = 0; else StartingWidth = 234.5f * Settings.Scale * PreviousProgress;
-        float EndingWidth = 234.5f * Settings.Scale * NewProgress;
-        float Counter = default(float);
-        float Duration = 1.5f;
-        while (Counter < Duration)
-        {
-            Counter += UnityEngine.Time.deltaTime;
-            float width = UnityEngine.Mathf.Lerp(StartingWidth, EndingWidth, (Counter / Duration));
-            UnityEngine.Rect fillInset = GameOverFill.pixelInset;
-            fillInset.width = width;
-            GameOverFill.pixelInset = fillInset;
-            yield return null;
-        }
     }
     public virtual System.Collections.IEnumerator FlashDice(UnityEngine.GameObject Obj)
     {
