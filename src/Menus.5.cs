@@ -30,22 +30,22 @@ public virtual IEnumerator FadeAudio(AudioSource TheSource, float TargetVolume, 
 ///IAP WRAPPERS
 public virtual void InitializeIAP()
 {
-
+	MadePurchase = Saver.GetBoolean("MadePurchase");
 }
 
 public virtual void Purchase(string ItemID)
 {
-
+	Billing.Purchase(ItemID, delegate (bool Paid) { if (Paid) { MadePurchase = true; Saver.Set("MadePurchase", true); SendMessage("CompletePurchase", ItemID); } });
 }
 
 public virtual void Restore()
 {
-
+	Billing.Restore(delegate (string RestoredID) { SendMessage("CompletePurchase", RestoredID); });
 }
 
 public virtual string PurchasableItemCost(string ItemID)
 {
-	return string.Empty;
+	return Billing.Price(ItemID);
 }
 
 ///LEADERBOARDS WRAPPERS
