@@ -1,0 +1,26 @@
+using Xunit;
+
+public class StartTests : GameTest
+{
+	[Fact]
+	public void OpensOnTheMainMenuWithTheTicker()
+	{
+		Host.Load();
+		Assert.Contains("button MainPlay", Screen);
+		Assert.Contains("text TickerRankValue: (1)", Screen);
+	}
+
+	[Fact]
+	public void ExperienceRaisesTheLevelThroughSaver()
+	{
+		Host.Load();
+		int first = Menu.ExperienceForCompletingLevel(1);
+		Menu.AddExperience(first - 1);
+		Assert.Equal(1, Menu.Level());
+		Menu.AddExperience(1);
+		Assert.Equal(2, Menu.Level());
+		Host.Load();
+		Assert.Equal(2, Menu.Level());
+		Assert.Equal(first, Menu.Experience());
+	}
+}
