@@ -740,6 +740,7 @@ public virtual IEnumerator PrizeCounter()
 		yield return new WaitForSeconds(1);
 
 		TimeSinceLastPrize = (float)DateTime.Now.Subtract(Saver.GetDate("LastPrize")).TotalSeconds;
+		TimeUntilNextPrize = (TimeBetweenPrizes - TimeSinceLastPrize);
 		if (StorePrizeText != null)
             if (TimeSinceLastPrize > TimeBetweenPrizes)
             {
@@ -750,7 +751,6 @@ public virtual IEnumerator PrizeCounter()
             }
             else
 		    {
-			    TimeUntilNextPrize = (TimeBetweenPrizes - TimeSinceLastPrize);
 			    int Hours = (int)Mathf.Floor(TimeUntilNextPrize/60/60);
 			    int Minutes = (int)Mathf.Floor(TimeUntilNextPrize/60%60);
 			    int Seconds = (int)(TimeUntilNextPrize%60);

@@ -420,6 +420,7 @@ public partial class Menus : MonoBehaviour {
 		TargetText = TheTargetText;
 		CheckFunction = TheCheckFunction;
 		MaxLength = TheMaxLength;
+		CustomKeyboard.SetActive(true);
 		yield break;
 	}
 	
