@@ -1,0 +1,271 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The online jobs against the server stand-in, as players on one or two devices use them.</summary>
+public class OnlineTests : GameTest
+{
+	/// <summary>A fresh launch on a device (the game's first statics, its own PlayerPrefs) of a player who has a name;
+	/// disposing it gives later tests the first device back.</summary>
+	sealed class Device : GameTest, IDisposable
+	{
+		static readonly string first = SystemInfo.deviceUniqueIdentifier;
+
+		public Device(string id, string name)
+		{
+			SystemInfo.deviceUniqueIdentifier = id;
+			PlayerPrefs.SetString("PlayerName", name);
+			Host.Load();
+		}
+
+		void IDisposable.Dispose()
+		{
+			Dispose();
+			SystemInfo.deviceUniqueIdentifier = first;
+		}
+	}
+
+	string Text(string name) =>
+		Screen.Split('\n').Where(l => l.StartsWith("text " + name + ": ")).Select(l => l.Substring(name.Length + 7)).FirstOrDefault() ?? "";
+
+	/// <summary>Runs frames until the screen shows the text, for at most the given seconds of game time.</summary>
+	void WaitFor(string shown, float seconds = 60)
+	{
+		for (int i = 0; i < seconds / Engine.FrameTime && !Screen.Contains(shown); i++) Host.Step();
+		Assert.True(Screen.Contains(shown), "Not shown: " + shown + "\n" + Screen + string.Join("\n", Host.Errors));
+	}
+
+	static void FreshServer()
+	{
+		ServerProcess.Stop();
+		ServerProcess.Start();
+	}
+
+	static void WithoutServer(Action action)
+	{
+		ServerProcess.Stop();
+		try { action(); }
+		finally { ServerProcess.Start(); }
+	}
+
+	/// <summary>A practice round of the first indoor mode, firing every 1.5 s at a target (or at the sky); gives the score.</summary>
+	int PlayPractice(bool atTargets = true)
+	{
+		Host.Tap("MainPlay");
+		Host.Tap("SuiteIndoor");
+		Host.Tap("PlayPractice");
+		Host.Tap("ModesPractice");
+		Host.Wait(5);
+		for (int i = 0; i < 8; i++)
+		{
+			string target = Host.Targets().Split('\n').FirstOrDefault(l => l.StartsWith("target "));
+			if (!atTargets) Host.Aim(0, 60);
+			else if (target != null) Host.AimAt(target.Split(' ')[1]);
+			Host.Touch(480, 300);
+			Host.Wait(1.5f);
+		}
+		WaitFor("GameOverHeaderText");
+		return int.Parse(Text("GameOverScoreYou"));
+	}
+
+	void Compete()
+	{
+		Host.Tap("MainPlay");
+		Host.Tap("SuiteIndoor");
+		Host.Tap("PlayCompete");
+	}
+
+	void AddFriend(string code)
+	{
+		Host.Tap("FriendCodeBox");
+		while (Text("FriendCodeText") != "") Host.Tap("KeyboardKeyDelete");
+		foreach (char c in code)
+			if (!Host.Tap("KeyboardKey" + c))
+			{
+				Host.Tap(char.IsDigit(c) ? "KeyboardKeyNumbers" : "KeyboardKeyLetters");
+				Host.Tap("KeyboardKey" + c);
+			}
+		Host.Tap("KeyboardExitX");
+		Host.Tap("FriendAdd");
+		Host.Wait(1);
+	}
+
+	[Fact]
+	public void TheProfileShowsTheFriendCodeFromTheServer()
+	{
+		using var device = new Device("code-a", "ALICE");
+		Host.Tap("MainProfile");
+		Assert.Matches("^[A-Z0-9]{6}$", Text("FriendMyBoxCode"));
+		Assert.Empty(Host.NewErrors());
+	}
+
+	[Fact]
+	public void AnotherDevicesCodeAddsAFriendOnceAndTheCodeCanBeMailed()
+	{
+		string code;
+		using (new Device("friend-b", "BOB"))
+		{
+			Host.Tap("MainProfile");
+			code = Text("FriendMyBoxCode");
+		}
+		using var device = new Device("friend-a", "ALICE");
+		Host.Tap("MainProfile");
+		AddFriend(code);
+		Assert.Equal(Loc.L("Added"), Text("FriendEnterBoxBody"));
+		AddFriend(code);
+		Assert.Equal(Loc.L("AlreadyFriends"), Text("FriendEnterBoxBody"));
+		Host.Tap("ProfileBack");
+		Host.Tap("MainProfile");
+		Assert.Equal("1", Text("ProfileStatValues").Split(" / ")[5]);
+		Host.Tap("FriendEmailCode");
+		Assert.StartsWith("mailto:", Host.OpenedURLs.Last());
+		Assert.Contains(Text("FriendMyBoxCode"), Host.OpenedURLs.Last());
+	}
+
+	[Fact]
+	public void AWrongCodeOrNoServerAnswersAsTheGameSays()
+	{
+		using var device = new Device("friend-c", "CAROL");
+		Host.Tap("MainProfile");
+		string own = Text("FriendMyBoxCode");
+		AddFriend("ABC12");
+		Assert.Equal(Loc.L("LengthWarning_1") + " 6 " + Loc.L("LengthWarning_2"), Text("FriendEnterBoxBody"));
+		AddFriend(own == "ZZZZZZ" ? "YYYYYY" : "ZZZZZZ");
+		Assert.Equal(Loc.L("NoCode"), Text("FriendEnterBoxBody"));
+		AddFriend(own);
+		Assert.Equal(Loc.L("NoCode"), Text("FriendEnterBoxBody"));
+		WithoutServer(() => AddFriend(own));
+		Assert.Equal(Loc.L("TryLater"), Text("FriendEnterBoxBody"));
+		Assert.Contains("button FriendAdd", Screen);
+	}
+
+	[Fact]
+	public void APracticeRoundIsReportedAndReplayedAsTheNextOpponent()
+	{
+		FreshServer();
+		int recorded;
+		using (new Device("match-a", "ALICE")) recorded = PlayPractice();
+		Assert.True(recorded > 0);
+		using var device = new Device("match-b", "BOB");
+		Compete();
+		Assert.Equal(Loc.L("Finding match").ToUpper(), Text("LoadingText"));
+		WaitFor("text VersusNameOpp: ALICE", 10);
+		WaitFor("text ScoreNameOpp: ALICE", 10);
+		WaitFor("GameOverHeaderText");
+		Assert.Equal(Loc.L("Defeat").ToUpper(), Text("GameOverHeaderText"));
+		Assert.Equal(recorded.ToString(), Text("GameOverScoreOpp"));
+		Assert.Empty(Host.NewErrors());
+	}
+
+	[Fact]
+	public void TheOpponentAcceptsARematchThenGivesUpWhenTheServerIsDown()
+	{
+		FreshServer();
+		// Missed shots, so that the replay leaves the plates standing and the round runs its 40 seconds.
+		using (new Device("rematch-a", "ALICE")) PlayPractice(false);
+		using var device = new Device("rematch-b", "BOB");
+		Compete();
+		WaitFor("ScoreTimer: 0.");
+		// The recorded opponent gives up on a random draw under 0.2; from this seed the next draws are all above.
+		UnityEngine.Random.seed = 10;
+		WaitFor(Loc.L("GO_PlayAgain"), 20);
+		Host.Tap("GameOverRematch");
+		WaitFor("ScoreTimer: 39.", 10);
+		Assert.Equal("ALICE", Text("ScoreNameOpp"));
+		WaitFor("ScoreTimer: 0.");
+		WithoutServer(() =>
+		{
+			WaitFor(Loc.L("GO_GiveUp"), 30);
+			Assert.Matches(@"button GameOverRematch \S+ grey", Screen);
+		});
+		Host.Tap("GameOverQuit");
+		WaitFor("button MainPlay", 5);
+	}
+
+	[Fact]
+	public void NoRecordedRoundOrNoServerFailsMatchmakingAndExitCancels()
+	{
+		FreshServer();
+		using var device = new Device("lonely", "DAVE");
+		Compete();
+		WaitFor("PopupHeadText: " + Loc.L("MatchmakingFailed").ToUpper(), 10);
+		Host.Tap("Popup1");
+		WithoutServer(() =>
+		{
+			Host.Tap("PlayCompete");
+			WaitFor("PopupHeadText: " + Loc.L("MatchmakingFailed").ToUpper(), 10);
+		});
+		Host.Tap("Popup1");
+		Host.Tap("PlayCompete");
+		Host.Tap("EXIT");
+		Host.Wait(6);
+		Assert.DoesNotContain("PopupHeadText", Screen);
+		Assert.DoesNotContain("LoadingText", Screen);
+		Assert.Contains("button PlayCompete", Screen);
+	}
+
+	[Fact]
+	public void LeaderboardsShowThePostedScoresOrTheErrorText()
+	{
+		FreshServer();
+		using var device = new Device("boards-a", "ALICE");
+		int score = PlayPractice();
+		Host.Tap("GameOverQuit");
+		Host.Wait(2);
+		Host.Tap("MainProfile");
+		Host.Tap("ProfileLeaderboards");
+		Assert.Equal(Loc.L("Getting Scores").ToUpper(), Text("LoadingText"));
+		Host.Wait(2);
+		Assert.Equal(Loc.L("TryLater"), Text("LeaderboardsError"));
+		for (int i = 0; i < 4; i++) Host.Tap("LeaderboardsArrowRight");
+		Host.Wait(2);
+		Assert.Equal("CERAMIC", Text("LeaderboardsTitle"));
+		Assert.Equal("ALICE", Text("LeaderboardsLeftName").Split(" / ")[0]);
+		Assert.Equal(score.ToString(), Text("LeaderboardsRightScore").Split(" / ")[0]);
+		WithoutServer(() =>
+		{
+			Host.Tap("LeaderboardsArrowLeft");
+			Host.Wait(2);
+			Assert.Equal(Loc.L("TryLater"), Text("LeaderboardsError"));
+		});
+	}
+
+	[Fact]
+	public void TheDailyPrizeIsClaimedOnceThenCountsDownAndLaterTheServerGrantsTheNext()
+	{
+		using var device = new Device("prize-a", "ALICE");
+		Host.Tap("MainShop");
+		Host.Tap("StorePrize");
+		WaitFor("PopupHeadText: " + Loc.L("PR_Claimed").ToUpper(), 3);
+		Host.Tap("Popup1");
+		Host.Wait(1.1f);
+		Assert.StartsWith("0:59:5", Text("StorePrizeTimer"));
+		Host.Tap("StorePrize");
+		Host.Wait(2);
+		Assert.DoesNotContain("PopupHeadText", Screen);
+		// The hour between prizes passes.
+		PlayerPrefs.SetString("LastPrize", DateTime.Now.AddHours(-2).ToString());
+		WaitFor("StorePrizeTimer: " + Loc.L("CLAIM"), 2);
+		Host.Tap("StorePrize");
+		WaitFor("PopupHeadText: " + Loc.L("PR_Claimed").ToUpper(), 3);
+		Assert.Equal("+10 / +20 / +?? / +?? / +??", Text("StorePrizePayouts"));
+		Assert.Equal("30", Text("TickerCurrencyText"));
+	}
+
+	[Fact]
+	public void TheFeaturedPlayerScreenFillsFromTheServer()
+	{
+		FreshServer();
+		using var device = new Device("star-a", "ALICE");
+		Host.Tap("MainFeature");
+		WaitFor("PopupHeadText: " + Loc.L("Error").ToUpper(), 3);
+		Host.Tap("Popup1");
+		PlayPractice();
+		Host.Tap("GameOverQuit");
+		Host.Wait(2);
+		Host.Tap("MainFeature");
+		WaitFor("text FeatureName: ALICE", 3);
+		Assert.Equal("PRIVATE (1)", Text("FeatureRank"));
+	}
+}
