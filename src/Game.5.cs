@@ -331,6 +331,7 @@ public partial class Game : MonoBehaviour
 		if (Menu.Level() < ModeRequirements[SelectedMode] && !Saver.GetBoolean("AllLevels") && !Saver.GetBoolean("ProPack") && !UnityEngine.Debug.isDebugBuild) {
 			ModesPlayButtons.SetActive(false);
 			ModesLock.SetActive(true);
+			ModesUnlock.gameObject.SetActive(true);
 			ModesLockRank.text = "(" + ModeRequirements[SelectedMode] + ")";
 			ModesLockBadge.texture = (Texture)GetRankBadge(ModeRequirements[SelectedMode]);
 		}

@@ -2,6 +2,7 @@
 // restores. It answers unpaid, so nothing is credited. Only test code sets Billing.Paid to true.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public static class Billing
 {
@@ -13,7 +14,7 @@ public static class Billing
 		{ "doubler", "$2.99" }, { "propack", "$4.99" }, { "alllevels", "$1.99" }
 	};
 	static readonly string[] NonConsumables = { "doubler", "propack", "alllevels" };
-	static readonly List<string> Owned = new List<string>();
+	static string[] Owned = new string[0]; // replaced, not changed in place, so each test's fresh statics own nothing
 
 	/// <summary>The price text of a product, empty for a product the store does not sell.</summary>
 	public static string Price(string product) => Prices.TryGetValue(product, out var price) ? price : string.Empty;
@@ -22,13 +23,13 @@ public static class Billing
 	public static void Purchase(string product, Action<bool> answer)
 	{
 		bool paid = Paid && Prices.ContainsKey(product);
-		if (paid && Array.IndexOf(NonConsumables, product) >= 0 && !Owned.Contains(product)) Owned.Add(product);
+		if (paid && Array.IndexOf(NonConsumables, product) >= 0 && Array.IndexOf(Owned, product) < 0) Owned = Owned.Append(product).ToArray();
 		answer(paid);
 	}
 
 	/// <summary>Answers each owned non-consumable; none while unpaid.</summary>
 	public static void Restore(Action<string> restored)
 	{
-		if (Paid) foreach (var product in Owned.ToArray()) restored(product);
+		if (Paid) foreach (var product in Owned) restored(product);
 	}
 }
