@@ -36,8 +36,15 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		foreach (var (field, value) in firstValues) field.SetValue(null, Copy(value));
 		PlayerPrefs.FilePath = prefs;
+		foreach (var (field, value) in firstValues) field.SetValue(null, Copy(value));
+	}
+
+	/// <summary>Quits and opens the game again on the same saved data, as a person reopening the app.</summary>
+	protected void Restart()
+	{
+		foreach (var (field, value) in firstValues) field.SetValue(null, Copy(value));
+		Host.Load();
 	}
 
 	public void Dispose() => File.Delete(prefs);

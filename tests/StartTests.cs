@@ -19,7 +19,7 @@ public class StartTests : GameTest
 		Assert.Equal(1, Menu.Level());
 		Menu.AddExperience(1);
 		Assert.Equal(2, Menu.Level());
-		Host.Load();
+		Restart();
 		Assert.Equal(2, Menu.Level());
 		Assert.Equal(first, Menu.Experience());
 	}
