@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -17,13 +18,51 @@ public class Host
 	readonly Stopwatch clock = Stopwatch.StartNew();
 	int errorsSeen;
 
-	/// <summary>Starts the game afresh and runs frames until the main menu shows (at most 20 seconds of game time).</summary>
+	/// <summary>Starts the game afresh, as a new launch of the app, and runs frames until the main menu shows (at
+	/// most 20 seconds of game time).</summary>
 	public void Load()
 	{
 		Engine.Reset();
+		ResetGameStatics();
+		Input.SetJoystickNames(joysticks);
 		errorsSeen = 0;
 		Layout.Build(((TextAsset)Resources.Load("Layout")).text);
 		for (int i = 0; i < 20 / Engine.FrameTime && !MainMenuShown(); i++) Step();
+	}
+
+	/// <summary>A new launch starts with the game's static fields as they first were (Menus.InstanceExists among them):
+	/// the first Load keeps a deep copy of them, later Loads put a fresh copy back.</summary>
+	static List<(FieldInfo Field, object Value)> initialStatics;
+
+	static void ResetGameStatics()
+	{
+		bool first = initialStatics == null;
+		if (first) initialStatics = typeof(Game).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, (object)null)).ToList();
+		var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+		for (int i = 0; i < initialStatics.Count; i++)
+		{
+			var (field, value) = initialStatics[i];
+			if (first) initialStatics[i] = (field, Copy(field.GetValue(null), copies));
+			else field.SetValue(null, Copy(value, copies));
+		}
+	}
+
+	static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	static object Copy(object value, Dictionary<object, object> copies)
+	{
+		if (value == null || value is string || value is Delegate || value is UnityEngine.Object || value is MemberInfo || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
+		if (copies.TryGetValue(value, out var done)) return done;
+		object copy = value is Array array ? array.Clone() : memberwiseClone.Invoke(value, null);
+		copies[value] = copy;
+		if (copy is Array items) for (int i = 0; i < items.Length; i++) items.SetValue(Copy(items.GetValue(i), copies), i);
+		else
+			for (Type type = copy.GetType(); type != null; type = type.BaseType)
+				foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					field.SetValue(copy, Copy(field.GetValue(copy), copies));
+		return copy;
 	}
 
 	bool MainMenuShown()
@@ -120,9 +159,13 @@ public class Host
 		return true;
 	}
 
-	/// <summary>Connects gamepads with these names (none disconnects).</summary>
+	string[] joysticks = new string[0];
+
+	/// <summary>Connects gamepads with these names (none disconnects); they stay connected across Load, and the game
+	/// looks for them when it starts.</summary>
 	public void Joystick(params string[] names)
 	{
+		joysticks = names;
 		Input.SetJoystickNames(names);
 		Step();
 	}

@@ -50,9 +50,12 @@ public static class Layout
 		foreach (var node in nodes)
 			foreach (var item in node.Items)
 			{
-				string key = Key(item);
-				if (key != null && !Keywords.Contains(key)) Try(node, () => Ensure(node.Object, key.Split('.')[0]));
-				else if (key == null && item != "inactive") Try(node, () => Ensure(node.Object, item));
+				string key = Key(item), type = key == null ? item : key.Split('.')[0];
+				if (key == "inset") type = "GUITexture";
+				else if (key == "at" || key == "text") type = "GUIText";
+				else if (key == "box") type = "BoxCollider";
+				else if (Keywords.Contains(key) || item == "inactive") continue;
+				Try(node, () => Ensure(node.Object, type));
 			}
 		foreach (var node in nodes)
 			foreach (var item in node.Items)

@@ -3,7 +3,7 @@
 // new errors. It decides no game logic.
 //   tap NAME | touch X Y | drag X1 Y1 X2 Y2 | back | aim YAW PITCH | aim TARGET | wait SECONDS | frames N
 //   joy NAME... (connect; "joy" alone disconnects) | joy axis AXIS VALUE | joy button BUTTON | resize W H
-//   targets | urls | log | quit
+//   restart (launch the game again, e.g. after connecting a gamepad) | targets | urls | log | quit
 using System;
 using System.Globalization;
 using System.Linq;
@@ -27,6 +27,7 @@ static class Program
 				switch (words[0])
 				{
 					case "quit": return;
+					case "restart": host.Load(); break;
 					case "tap": if (!host.Tap(rest)) Console.WriteLine("no button " + rest + " is showing"); break;
 					case "touch": host.Touch(N(1), N(2)); break;
 					case "drag": host.Drag(N(1), N(2), N(3), N(4)); break;
