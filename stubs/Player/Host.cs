@@ -23,33 +23,32 @@ public class Host
 	public void Load()
 	{
 		Engine.Reset();
-		ResetGameStatics();
+		RestoreStatics();
 		Input.SetJoystickNames(joysticks);
 		errorsSeen = 0;
 		Layout.Build(((TextAsset)Resources.Load("Layout")).text);
 		for (int i = 0; i < 20 / Engine.FrameTime && !MainMenuShown(); i++) Step();
 	}
 
-	/// <summary>A new launch starts with the game's static fields as they first were (Menus.InstanceExists among them):
-	/// the first Load keeps a deep copy of them, later Loads put a fresh copy back.</summary>
-	static List<(FieldInfo Field, object Value)> initialStatics;
+	static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-	static void ResetGameStatics()
+	/// <summary>A new launch starts with the game's static fields as they first were (Menus.InstanceExists among them):
+	/// a deep copy is kept when the Host is first used, and each Load puts a fresh copy back.</summary>
+	static readonly (FieldInfo Field, object Value)[] initialStatics = FirstStatics();
+
+	static (FieldInfo, object)[] FirstStatics()
 	{
-		bool first = initialStatics == null;
-		if (first) initialStatics = typeof(Game).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
-			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, (object)null)).ToList();
 		var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-		for (int i = 0; i < initialStatics.Count; i++)
-		{
-			var (field, value) = initialStatics[i];
-			if (first) initialStatics[i] = (field, Copy(field.GetValue(null), copies));
-			else field.SetValue(null, Copy(value, copies));
-		}
+		return typeof(Game).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null), copies))).ToArray();
 	}
 
-	static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+	static void RestoreStatics()
+	{
+		var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+		foreach (var (field, value) in initialStatics) field.SetValue(null, Copy(value, copies));
+	}
 
 	static object Copy(object value, Dictionary<object, object> copies)
 	{
