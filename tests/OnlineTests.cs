@@ -29,6 +29,8 @@ public class OnlineTests : GameTest
 	string Text(string name) =>
 		Screen.Split('\n').Where(l => l.StartsWith("text " + name + ": ")).Select(l => l.Substring(name.Length + 7)).FirstOrDefault() ?? "";
 
+	void Tap(string button) => Assert.True(Host.Tap(button), button + " is not showing\n" + Screen);
+
 	/// <summary>Runs frames until the screen shows the text, for at most the given seconds of game time.</summary>
 	void WaitFor(string shown, float seconds = 60)
 	{
@@ -52,10 +54,10 @@ public class OnlineTests : GameTest
 	/// <summary>A practice round of the first indoor mode, firing every 1.5 s at a target (or at the sky); gives the score.</summary>
 	int PlayPractice(bool atTargets = true)
 	{
-		Host.Tap("MainPlay");
-		Host.Tap("SuiteIndoor");
-		Host.Tap("PlayPractice");
-		Host.Tap("ModesPractice");
+		Tap("MainPlay");
+		Tap("SuiteIndoor");
+		Tap("PlayPractice");
+		Tap("ModesPractice");
 		Host.Wait(5);
 		for (int i = 0; i < 8; i++)
 		{
@@ -71,23 +73,23 @@ public class OnlineTests : GameTest
 
 	void Compete()
 	{
-		Host.Tap("MainPlay");
-		Host.Tap("SuiteIndoor");
-		Host.Tap("PlayCompete");
+		Tap("MainPlay");
+		Tap("SuiteIndoor");
+		Tap("PlayCompete");
 	}
 
 	void AddFriend(string code)
 	{
-		Host.Tap("FriendCodeBox");
-		while (Text("FriendCodeText") != "") Host.Tap("KeyboardKeyDelete");
+		Tap("FriendCodeBox");
+		while (Text("FriendCodeText") != "") Tap("KeyboardKeyDelete");
 		foreach (char c in code)
 			if (!Host.Tap("KeyboardKey" + c))
 			{
-				Host.Tap(char.IsDigit(c) ? "KeyboardKeyNumbers" : "KeyboardKeyLetters");
-				Host.Tap("KeyboardKey" + c);
+				Tap(char.IsDigit(c) ? "KeyboardKeyNumbers" : "KeyboardKeyLetters");
+				Tap("KeyboardKey" + c);
 			}
-		Host.Tap("KeyboardExitX");
-		Host.Tap("FriendAdd");
+		Tap("KeyboardExitX");
+		Tap("FriendAdd");
 		Host.Wait(1);
 	}
 
@@ -95,7 +97,7 @@ public class OnlineTests : GameTest
 	public void TheProfileShowsTheFriendCodeFromTheServer()
 	{
 		using var device = new Device("code-a", "ALICE");
-		Host.Tap("MainProfile");
+		Tap("MainProfile");
 		Assert.Matches("^[A-Z0-9]{6}$", Text("FriendMyBoxCode"));
 		Assert.Empty(Host.NewErrors());
 	}
@@ -106,19 +108,19 @@ public class OnlineTests : GameTest
 		string code;
 		using (new Device("friend-b", "BOB"))
 		{
-			Host.Tap("MainProfile");
+			Tap("MainProfile");
 			code = Text("FriendMyBoxCode");
 		}
 		using var device = new Device("friend-a", "ALICE");
-		Host.Tap("MainProfile");
+		Tap("MainProfile");
 		AddFriend(code);
 		Assert.Equal(Loc.L("Added"), Text("FriendEnterBoxBody"));
 		AddFriend(code);
 		Assert.Equal(Loc.L("AlreadyFriends"), Text("FriendEnterBoxBody"));
-		Host.Tap("ProfileBack");
-		Host.Tap("MainProfile");
+		Tap("ProfileBack");
+		Tap("MainProfile");
 		Assert.Equal("1", Text("ProfileStatValues").Split(" / ")[5]);
-		Host.Tap("FriendEmailCode");
+		Tap("FriendEmailCode");
 		Assert.StartsWith("mailto:", Host.OpenedURLs.Last());
 		Assert.Contains(Text("FriendMyBoxCode"), Host.OpenedURLs.Last());
 	}
@@ -127,7 +129,7 @@ public class OnlineTests : GameTest
 	public void AWrongCodeOrNoServerAnswersAsTheGameSays()
 	{
 		using var device = new Device("friend-c", "CAROL");
-		Host.Tap("MainProfile");
+		Tap("MainProfile");
 		string own = Text("FriendMyBoxCode");
 		AddFriend("ABC12");
 		Assert.Equal(Loc.L("LengthWarning_1") + " 6 " + Loc.L("LengthWarning_2"), Text("FriendEnterBoxBody"));
@@ -170,7 +172,7 @@ public class OnlineTests : GameTest
 		// The recorded opponent gives up on a random draw under 0.2; from this seed the next draws are all above.
 		UnityEngine.Random.seed = 10;
 		WaitFor(Loc.L("GO_PlayAgain"), 20);
-		Host.Tap("GameOverRematch");
+		Tap("GameOverRematch");
 		WaitFor("ScoreTimer: 39.", 10);
 		Assert.Equal("ALICE", Text("ScoreNameOpp"));
 		WaitFor("ScoreTimer: 0.");
@@ -179,7 +181,7 @@ public class OnlineTests : GameTest
 			WaitFor(Loc.L("GO_GiveUp"), 30);
 			Assert.Matches(@"button GameOverRematch \S+ grey", Screen);
 		});
-		Host.Tap("GameOverQuit");
+		Tap("GameOverQuit");
 		WaitFor("button MainPlay", 5);
 	}
 
@@ -190,15 +192,15 @@ public class OnlineTests : GameTest
 		using var device = new Device("lonely", "DAVE");
 		Compete();
 		WaitFor("PopupHeadText: " + Loc.L("MatchmakingFailed").ToUpper(), 10);
-		Host.Tap("Popup1");
+		Tap("EXIT");
 		WithoutServer(() =>
 		{
-			Host.Tap("PlayCompete");
+			Tap("PlayCompete");
 			WaitFor("PopupHeadText: " + Loc.L("MatchmakingFailed").ToUpper(), 10);
 		});
-		Host.Tap("Popup1");
-		Host.Tap("PlayCompete");
-		Host.Tap("EXIT");
+		Tap("EXIT");
+		Tap("PlayCompete");
+		Tap("EXIT");
 		Host.Wait(6);
 		Assert.DoesNotContain("PopupHeadText", Screen);
 		Assert.DoesNotContain("LoadingText", Screen);
@@ -211,21 +213,21 @@ public class OnlineTests : GameTest
 		FreshServer();
 		using var device = new Device("boards-a", "ALICE");
 		int score = PlayPractice();
-		Host.Tap("GameOverQuit");
+		Tap("GameOverQuit");
 		Host.Wait(2);
-		Host.Tap("MainProfile");
-		Host.Tap("ProfileLeaderboards");
+		Tap("MainProfile");
+		Tap("ProfileLeaderboards");
 		Assert.Equal(Loc.L("Getting Scores").ToUpper(), Text("LoadingText"));
 		Host.Wait(2);
 		Assert.Equal(Loc.L("TryLater"), Text("LeaderboardsError"));
-		for (int i = 0; i < 4; i++) Host.Tap("LeaderboardsArrowRight");
+		for (int i = 0; i < 4; i++) Tap("LeaderboardsArrowRight");
 		Host.Wait(2);
 		Assert.Equal("CERAMIC", Text("LeaderboardsTitle"));
 		Assert.Equal("ALICE", Text("LeaderboardsLeftName").Split(" / ")[0]);
 		Assert.Equal(score.ToString(), Text("LeaderboardsRightScore").Split(" / ")[0]);
 		WithoutServer(() =>
 		{
-			Host.Tap("LeaderboardsArrowLeft");
+			Tap("LeaderboardsArrowLeft");
 			Host.Wait(2);
 			Assert.Equal(Loc.L("TryLater"), Text("LeaderboardsError"));
 		});
@@ -235,22 +237,25 @@ public class OnlineTests : GameTest
 	public void TheDailyPrizeIsClaimedOnceThenCountsDownAndLaterTheServerGrantsTheNext()
 	{
 		using var device = new Device("prize-a", "ALICE");
-		Host.Tap("MainShop");
-		Host.Tap("StorePrize");
+		Tap("MainShop");
+		Tap("StorePrize");
 		WaitFor("PopupHeadText: " + Loc.L("PR_Claimed").ToUpper(), 3);
-		Host.Tap("Popup1");
+		Tap("EXIT");
 		Host.Wait(1.1f);
 		Assert.StartsWith("0:59:5", Text("StorePrizeTimer"));
-		Host.Tap("StorePrize");
+		Tap("StorePrize");
 		Host.Wait(2);
 		Assert.DoesNotContain("PopupHeadText", Screen);
 		// The hour between prizes passes.
 		PlayerPrefs.SetString("LastPrize", DateTime.Now.AddHours(-2).ToString());
 		WaitFor("StorePrizeTimer: " + Loc.L("CLAIM"), 2);
-		Host.Tap("StorePrize");
+		Tap("StorePrize");
 		WaitFor("PopupHeadText: " + Loc.L("PR_Claimed").ToUpper(), 3);
 		Assert.Equal("+10 / +20 / +?? / +?? / +??", Text("StorePrizePayouts"));
 		Assert.Equal("30", Text("TickerCurrencyText"));
+		Tap("EXIT");
+		Host.Wait(1.1f);
+		Assert.StartsWith("0:59:5", Text("StorePrizeTimer"));
 	}
 
 	[Fact]
@@ -258,13 +263,13 @@ public class OnlineTests : GameTest
 	{
 		FreshServer();
 		using var device = new Device("star-a", "ALICE");
-		Host.Tap("MainFeature");
+		Tap("MainFeature");
 		WaitFor("PopupHeadText: " + Loc.L("Error").ToUpper(), 3);
-		Host.Tap("Popup1");
+		Tap("EXIT");
 		PlayPractice();
-		Host.Tap("GameOverQuit");
+		Tap("GameOverQuit");
 		Host.Wait(2);
-		Host.Tap("MainFeature");
+		Tap("MainFeature");
 		WaitFor("text FeatureName: ALICE", 3);
 		Assert.Equal("PRIVATE (1)", Text("FeatureRank"));
 	}
