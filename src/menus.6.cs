@@ -420,7 +420,9 @@ public partial class Menus : MonoBehaviour {
 		TargetText = TheTargetText;
 		CheckFunction = TheCheckFunction;
 		MaxLength = TheMaxLength;
-		yield break;
+		CustomKeyboard.SetActive(true);
+		while(TheTargetText.gameObject.activeInHierarchy) yield return null;
+		CustomKeyboard.SetActive(false);
 	}
 	
 	

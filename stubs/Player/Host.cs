@@ -193,7 +193,8 @@ public class Host
 		Step();
 	}
 
-	/// <summary>What the screen shows: each active button with its centre, then each text showing, in layout order.</summary>
+	/// <summary>What the screen shows: each active button with its centre (marked hidden, grey when dimmed or pressed, lit when
+	/// highlighted, and its alpha when not the usual 0.5), then each text showing, in layout order.</summary>
 	public string Screen()
 	{
 		var buttons = new StringBuilder();
@@ -208,6 +209,7 @@ public class Host
 				buttons.Append(Invariant($"button {g.name} {c.x:F0},{c.y:F0}"));
 				if (!texture.enabled) buttons.Append(" hidden");
 				if (texture.color.r < 0.4f) buttons.Append(" grey");
+				if (texture.color.r > 0.9f) buttons.Append(" lit");
 				if (texture.color.a != 0.5f) buttons.Append(Invariant($" alpha {texture.color.a:0.##}"));
 				buttons.AppendLine();
 			}

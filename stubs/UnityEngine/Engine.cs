@@ -34,7 +34,7 @@ namespace UnityEngine
 		internal static double now;
 		internal static int frame;
 
-		/// <summary>Forgets all objects, prefabs, coroutines, input and records; Time back to 0; Screen 960x640.</summary>
+		/// <summary>Forgets all objects, prefabs, coroutines, input and records; Time back to 0; Screen 960x640; full volume.</summary>
 		public static void Reset()
 		{
 			foreach (var g in all) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
@@ -42,7 +42,7 @@ namespace UnityEngine
 			Log.Clear(); OpenedURLs.Clear(); Sounds.Clear();
 			QuitRequested = false; Vibrations = 0; now = 0; frame = 0; loading = false; CreatingPrefabs = false;
 			Input.Reset(); Screen.SetResolution(960, 640, true); Resources.ClearCache(); WWW.pending.Clear();
-			SystemInfo.supportsGyroscope = true; Application.systemLanguage = SystemLanguage.English;
+			SystemInfo.supportsGyroscope = true; Application.systemLanguage = SystemLanguage.English; AudioListener.volume = 1;
 		}
 
 		/// <summary>One frame: Start, Update, coroutines, LateUpdate, end-of-frame Destroy, then Time advances.</summary>
@@ -84,6 +84,7 @@ namespace UnityEngine
 			if (c.awoken || loading || c.owner.asset || !c.owner.activeInHierarchy) return;
 			c.awoken = true;
 			if (c is MonoBehaviour) Call(c, "Awake");
+			else if (c is AudioSource source && source.playOnAwake && source.enabled) source.Play();
 		}
 		internal static void AwakeTree(GameObject g)
 		{

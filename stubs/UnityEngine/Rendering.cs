@@ -200,6 +200,8 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public AudioClip clip { get; set; }
 		public bool isPlaying { get; private set; }
+		/// <summary>Plays the clip when the object awakes (as the scene loads), as in Unity, where it is on by default.</summary>
+		public bool playOnAwake { get; set; } = true;
 		public void Play() { if (clip != null) { Engine.Sounds.Add(clip.name); isPlaying = true; } }
 		public void Stop() => isPlaying = false;
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
