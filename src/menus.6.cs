@@ -421,7 +421,8 @@ public partial class Menus : MonoBehaviour {
 		CheckFunction = TheCheckFunction;
 		MaxLength = TheMaxLength;
 		CustomKeyboard.SetActive(true);
-		yield break;
+		while(TheTargetText.gameObject.activeInHierarchy) yield return null;
+		CustomKeyboard.SetActive(false);
 	}
 	
 	
