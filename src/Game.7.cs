@@ -147,6 +147,7 @@ public partial class Game : MonoBehaviour {
 				Scaffolding.SetActive(true);
 				ScaffoldingFloor.SetActive(true);
 				InstantiatedTargets[0] = (GameObject)Instantiate(Plates, new Vector3(0, 0, 0), Quaternion.identity);
+				PlatesRemaining = 0;
 				foreach (Transform plate in InstantiatedTargets[0].transform) PlatesRemaining += 1;}
 			else if (mode == 2){
 				GlassDivider.SetActive(true);
