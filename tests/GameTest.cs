@@ -27,5 +27,18 @@ public abstract class GameTest : IDisposable
 	protected static Game Game => Game.Menu.GetComponent<Game>();
 	protected static Menus Menu => Menus.Menu;
 	protected string Screen => Host.Screen();
+	/// <summary>A player who has a name (so no tutorial) opens the game.</summary>
+	protected void LoadReturningPlayer()
+	{
+		Saver.Set("PlayerName", "ALICE");
+		Host.Load();
+	}
+
+	/// <summary>Taps each button in turn; fails when one is not showing.</summary>
+	protected void Tap(params string[] buttons)
+	{
+		foreach (var button in buttons) Assert.True(Host.Tap(button), button + " is not showing\n" + Screen);
+	}
+
 	protected bool Shows(string name) => GameObject.Find(name) != null;
 }

@@ -6,16 +6,7 @@ using Xunit;
 /// <summary>The menu jobs (1 menu part, 2, 3, 4, 13, 19, 20, 22 to 26), tapped as a person would.</summary>
 public class MenuTests : GameTest
 {
-	void LoadReturningPlayer()
-	{
-		Saver.Set("PlayerName", "ALICE");
-		Host.Load();
-	}
 
-	void Tap(params string[] buttons)
-	{
-		foreach (var button in buttons) Assert.True(Host.Tap(button), button + " is not showing\n" + Screen);
-	}
 
 	string LoginName => Menu.Get("LoginName").guiText.text;
 

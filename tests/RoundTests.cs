@@ -27,10 +27,6 @@ public class RoundTests : GameTest
 		Host.Load();
 	}
 
-	void Tap(params string[] buttons)
-	{
-		foreach (var button in buttons) Assert.True(Host.Tap(button), button + " is not showing\n" + Screen);
-	}
 
 	/// <summary>Main menu → suite → Practice → the mode (arrows) → Practice, holding the device straight; returns
 	/// once the countdown is over and the timer runs.</summary>

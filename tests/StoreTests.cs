@@ -5,17 +5,7 @@ using Xunit;
 /// <summary>Jobs 16 and 17: the store screen and the purchases, tapped as a returning player would.</summary>
 public class StoreTests : GameTest
 {
-	/// <summary>A player who has a name (so no tutorial) opens the game.</summary>
-	void LoadReturningPlayer()
-	{
-		Saver.Set("PlayerName", "ALICE");
-		Host.Load();
-	}
 
-	void Tap(params string[] buttons)
-	{
-		foreach (var button in buttons) Assert.True(Host.Tap(button), button + " is not showing\n" + Screen);
-	}
 
 	static bool Owns(string item) => Saver.GetBoolean(item);
 
