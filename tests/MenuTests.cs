@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The menu jobs (1 menu part, 2, 3, 4, 13, 19, 20, 22 to 26), tapped as a person would.</summary>
 public class MenuTests : GameTest
 {
-
-
 	string LoginName => Menu.Get("LoginName").guiText.text;
 
 	[Fact]

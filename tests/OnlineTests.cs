@@ -29,7 +29,6 @@ public class OnlineTests : GameTest
 	string Text(string name) =>
 		Screen.Split('\n').Where(l => l.StartsWith("text " + name + ": ")).Select(l => l.Substring(name.Length + 7)).FirstOrDefault() ?? "";
 
-
 	/// <summary>Runs frames until the screen shows the text, for at most the given seconds of game time.</summary>
 	void WaitFor(string shown, float seconds = 60)
 	{

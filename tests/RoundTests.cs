@@ -27,7 +27,6 @@ public class RoundTests : GameTest
 		Host.Load();
 	}
 
-
 	/// <summary>Main menu → suite → Practice → the mode (arrows) → Practice, holding the device straight; returns
 	/// once the countdown is over and the timer runs.</summary>
 	void StartPractice(int mode, string title)

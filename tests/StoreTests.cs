@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Jobs 16 and 17: the store screen and the purchases, tapped as a returning player would.</summary>
 public class StoreTests : GameTest
 {
-
-
 	static bool Owns(string item) => Saver.GetBoolean(item);
 
 	[Fact]
