@@ -261,6 +261,7 @@ public partial class Game : MonoBehaviour {
 
 			else if (mode == 12){
 				InstantiatedTargets[0] = (GameObject)Instantiate(Fireworks, new Vector3(100, 0, 0), Quaternion.identity);
+				FireworksRemaining = 0;
 				foreach (Transform firework in InstantiatedTargets[0].transform) FireworksRemaining += 1;}
 
 			else if (mode == 13){
