@@ -138,13 +138,15 @@ public class Host
 		Step();
 	}
 
-	/// <summary>Holds the device so the camera turns yawDegrees right and pitchDegrees up from the attitude the round
-	/// started with (the gyroscope's reference, taken when a round begins; it is straight ahead until the first Aim).</summary>
+	/// <summary>Turns the device so the camera looks yawDegrees right and pitchDegrees up of the way it looked when the
+	/// round began (the gyroscope's reference, taken then, whatever way the device was held).</summary>
 	public void Aim(float yawDegrees, float pitchDegrees)
 	{
-		// Gyro turns an attitude (x, y, z, w) into the camera rotation (y, -x, z, w).
-		Quaternion look = Quaternion.Euler(-pitchDegrees, yawDegrees, 0);
-		Input.SetGyroAttitude(new Quaternion(-look.y, look.x, look.z, look.w));
+		// Gyro turns the attitude, taken relative to the round's first one, (x, y, z, w) into the camera rotation
+		// (y, -x, z, w), which keeps products; so the device turns on from where it is held by the turn that takes the
+		// camera from where it looks to the new direction, whatever attitude the round began with.
+		Quaternion turn = Quaternion.Inverse(Camera.main.transform.rotation) * Quaternion.Euler(-pitchDegrees, yawDegrees, 0);
+		Input.SetGyroAttitude(Input.gyro.attitude * new Quaternion(-turn.y, turn.x, turn.z, turn.w));
 		Step();
 	}
 
