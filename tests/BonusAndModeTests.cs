@@ -221,7 +221,12 @@ public class BonusAndModeTests : GameTest
 		const string machine = "Bonus/SlotParent/SlotMachine/SlotMachineBody";
 		Assert.Single(Targets(machine));
 		Transform reels = GameObject.Find("SlotMachine").transform;
-		float Symbol(int reel) => reels.Find("Reel" + reel).localEulerAngles.x / 60;
+		// A reel shows symbol n when turned n sixths of a turn about x.
+		float Symbol(int reel)
+		{
+			Vector3 up = reels.Find("Reel" + reel).localRotation * Vector3.up;
+			return (Mathf.Atan2(up.z, up.y) * Mathf.Rad2Deg + 360) % 360 / 60;
+		}
 		Fire(machine);
 		float spinning = Symbol(2);
 		Host.Frames(2);
