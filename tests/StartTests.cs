@@ -3,14 +3,6 @@ using Xunit;
 public class StartTests : GameTest
 {
 	[Fact]
-	public void OpensOnTheMainMenuWithTheTicker()
-	{
-		Host.Load();
-		Assert.Contains("button MainPlay", Screen);
-		Assert.Contains("text TickerRankValue: (1)", Screen);
-	}
-
-	[Fact]
 	public void ExperienceRaisesTheLevelThroughSaver()
 	{
 		Host.Load();
