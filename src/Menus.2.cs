@@ -78,8 +78,8 @@ public partial class Menus : UnityEngine.MonoBehaviour
 		}
 		if (Input.GetKeyDown(KeyCode.Escape) == true)
 		{
-			// Escape skips all touch and controller handling this frame, after the input snapshot,
-			// and goes to the back-key handler instead, which the tutorial refuses like any other button.
+			// Escape skips all touch and controller handling this frame, after the input snapshot.
+			// It goes to the back-key handler instead, which the tutorial refuses like any other button.
 			if (IsTutorial == false) SendMessage("EscapeAction");
 			return;
 		}
