@@ -68,8 +68,7 @@ public class BonusAndModeTests : GameTest
 	void Fire(string prefix, Func<(string Path, Vector3 At), bool> pick = null, float above = 0)
 	{
 		if (Guns.AmmoRemaining == 0) Host.Wait(1.5f);
-		Vector3 d = Targets(prefix).First(pick ?? (t => true)).At + Vector3.up * above - Camera.main.transform.position;
-		Host.Aim(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
+		Host.AimAt(Targets(prefix).First(pick ?? (t => true)).At + Vector3.up * above);
 		Host.Touch(480, 320);
 		Host.Wait(0.3f);
 	}

@@ -45,17 +45,7 @@ public class RoundTests : GameTest
 
 	int Score => int.Parse(Game.ScoreValueYou.text);
 
-	static Vector3 Centre(Component target)
-	{
-		var box = target.GetComponent<BoxCollider>();
-		return box == null ? target.transform.position : target.transform.TransformPoint(box.center);
-	}
-
-	void AimAt(Vector3 point)
-	{
-		Vector3 d = point - Camera.main.transform.position;
-		Host.Aim(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg);
-	}
+	static Vector3 Centre(Component target) => Host.Centre(target.gameObject);
 
 	void Fire() => Host.Touch(480, 320);
 
@@ -63,7 +53,7 @@ public class RoundTests : GameTest
 	int Shoot(Vector3 point)
 	{
 		int before = Score;
-		AimAt(point);
+		Host.AimAt(point);
 		Fire();
 		return Score - before;
 	}
@@ -180,7 +170,7 @@ public class RoundTests : GameTest
 			// The sign scores 1 on green (2 with the walk light), -1 on red.
 			var stoplight = targets[0].transform;
 			GameObject green = stoplight.Find("Green").gameObject, red = stoplight.Find("Red").gameObject;
-			AimAt(Centre(stoplight.Find("Sign")));
+			Host.AimAt(Centre(stoplight.Find("Sign")));
 			WaitFor(() => !green.activeSelf);
 			WaitFor(() => green.activeSelf);
 			int before = Score;

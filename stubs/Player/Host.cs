@@ -155,9 +155,15 @@ public class Host
 	{
 		GameObject g = TargetObjects().FirstOrDefault(t => Path(t) == target) ?? TargetObjects().FirstOrDefault(t => t.name == target);
 		if (g == null) return false;
-		Vector3 d = Centre(g) - Camera.main.transform.position;
-		Aim(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg);
+		AimAt(Centre(g));
 		return true;
+	}
+
+	/// <summary>Aims the camera at a point in the world.</summary>
+	public void AimAt(Vector3 point)
+	{
+		Vector3 d = point - Camera.main.transform.position;
+		Aim(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg);
 	}
 
 	string[] joysticks = new string[0];
@@ -234,7 +240,8 @@ public class Host
 	static IEnumerable<GameObject> TargetObjects() =>
 		Engine.Objects.Where(g => g.activeInHierarchy && g.layer >= 10 && g.GetComponents<Collider>().Any(c => c.enabled));
 
-	static Vector3 Centre(GameObject g)
+	/// <summary>The centre of an object's box collider, or its position.</summary>
+	public static Vector3 Centre(GameObject g)
 	{
 		var box = g.GetComponent<BoxCollider>();
 		return box == null ? g.transform.position : g.transform.TransformPoint(box.center);
