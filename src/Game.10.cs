@@ -78,7 +78,7 @@ public partial class Game : MonoBehaviour {
 				Pos.x = StartX;
 				Robot.position = Pos;
 			}
-			// Stop is set only in the shake branch, so that branch runs once per robot.
+			// Stop is set on either side, so each robot that arrives scores its penalty once.
 			if (Robot.position.z <= 0.3f && Stop == false && RobotHealth[Index] > 0) {
 				if ((Robot.position.x < SuiteCenter && Menus.RandomSeed < 0) || (Robot.position.x > SuiteCenter && Menus.RandomSeed > 0)) {
 					Score(true, -5);
@@ -101,6 +101,7 @@ public partial class Game : MonoBehaviour {
 					StartCoroutine("ShakeyCam");
 				}else{
 					Score(false, -5);
+					Stop = true;
 				}
 			}
 			Vector3 Ground = Robot.position;
@@ -146,7 +147,7 @@ public partial class Game : MonoBehaviour {
 			GoldBars[GoldBarsIndex].gameObject.SetActive(true);
 			StartCoroutine(GoldBarShadow(GoldBarShadows[GoldBarsIndex]));
 			GoldBarsIndex ++;
-			if (GoldBarsIndex >= GoldBars.Length - 1) GoldBarsIndex = 0;
+			if (GoldBarsIndex >= GoldBars.Length) GoldBarsIndex = 0;
 			yield return new WaitForSeconds(0.3f);
 			z++;
 		}
@@ -171,17 +172,17 @@ public partial class Game : MonoBehaviour {
 			if (Menus.SelectedButton == "EXIT") WasStopped = true;
 			yield return null;
 		}
+		// Fields split on "~" are name, rank, win ratio, accuracy, friends, guns and
+		// specialty. A reply without all seven or with a rank that is no int is an error.
+		string[] Arl = System.Text.RegularExpressions.Regex.Split(URL.isDone ? URL.text : "", "~");
 		if (WasStopped == false)
-		if (URL.isDone && string.IsNullOrEmpty(URL.error)) {
+		if (URL.isDone && string.IsNullOrEmpty(URL.error) && Arl.Length >= 7 && int.TryParse(Arl[1], out _)) {
 			MainMenu.SetActive(false);
 			TickerMenu.SetActive(false);
 			System.DateTime PrefDate = System.DateTime.Now;
 			while (PrefDate.DayOfWeek != System.DayOfWeek.Thursday) PrefDate = PrefDate.AddDays(-1);
 			FeatureBannerDate.text = PrefDate.ToString("MMM") + " " + PrefDate.ToString("%d") + ", " + PrefDate.ToString("yyyy");
 			
-			// Fields split on "~" are name, rank, win ratio, accuracy, friends, guns and
-			// specialty. Rank must parse as an int.
-			string[] Arl = System.Text.RegularExpressions.Regex.Split(URL.text, "~");
 			FeatureMenu.SetActive(true);
 			FeatureName.text = Arl[0].ToUpper();
 			FeatureRank.text = GetRankName(int.Parse(Arl[1])) + " (" + Arl[1] + ")";

@@ -211,8 +211,9 @@ public partial class Game : MonoBehaviour
 			else
 				ChosenMole = 5;
 
-			// A mole above its starting height is already up, so another set is drawn. Iterations
-			// advances, so every player draws the same replacement.
+			// A mole above its starting height is already up, so another set is drawn, one a frame
+			// while the raised moles go down. Iterations advances, so every player draws the same
+			// replacement.
 			while (InstantiatedTargets[ChosenMole].transform.position.y > MoleStartingHeights[ChosenMole])
 			{
 				Iterations += 1;
@@ -227,6 +228,7 @@ public partial class Game : MonoBehaviour
 					ChosenMole = 3;
 				else
 					ChosenMole = 5;
+				yield return null;
 			}
 
 			// Shared flag: whichever mole of this pop reaches the sound first clears it, so a pair
@@ -262,7 +264,6 @@ public partial class Game : MonoBehaviour
 		// The first tyre waits 0 to 20 s from the seed, and the 25 s cut-off below counts this
 		// wait too.
 		WaitTim = Mathf.Abs(Mathf.Sin(Mathf.Abs(Menus.RandomSeed))) * 20f;
-		yield return new WaitForSeconds(WaitTim);
 		while (true)
 		{
 			Count += Time.deltaTime;
@@ -519,6 +520,7 @@ public partial class Game : MonoBehaviour
 				else
 				{
 					Score(false, -5);
+					ShookCamera = true;
 				}
 			}
 

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -38,7 +39,7 @@ public partial class Game : MonoBehaviour
         for (int i = 0; i < actions.Length; i++)
         {
             parts = actions[i].Split(","[0]);
-            yield return new WaitForSeconds(float.Parse(parts[0]));
+            yield return new WaitForSeconds(float.Parse(parts[0], CultureInfo.InvariantCulture));
             StartCoroutine(GetComponent<Guns>().OpponentFire(parts[1] + "," + parts[2] + "," + parts[3]));
         }
         while (true)
@@ -48,7 +49,7 @@ public partial class Game : MonoBehaviour
             for (int i = 1; i < actions.Length; i++)
             {
                 parts = actions[i].Split(","[0]);
-                yield return new WaitForSeconds(float.Parse(parts[0]));
+                yield return new WaitForSeconds(float.Parse(parts[0], CultureInfo.InvariantCulture));
                 StartCoroutine(GetComponent<Guns>().OpponentFire(parts[1] + "," + parts[2] + "," + parts[3]));
             }
             // Stops a single-entry list from spinning the inner loop forever within one frame.

@@ -137,7 +137,7 @@ public partial class Game : MonoBehaviour{
 			if (potentialmole==4){
 				chosenmole=5;
 			}
-			// Rerolls until the chosen mole is back at its base height.
+			// Rerolls, one a frame, until the chosen mole is back at its base height.
 			while (InstantiatedTargets[chosenmole].transform.position.y>MoleStartingHeights[chosenmole]){
 				careermode+=1;
 				potentialmole=(int)Mathf.Floor(Mathf.Abs(Mathf.Sin(careermode+Mathf.Abs(Menus.RandomSeed)))*4.99f);
@@ -156,6 +156,7 @@ public partial class Game : MonoBehaviour{
 				if (potentialmole==4){
 					chosenmole=5;
 				} 
+				yield return null;
 			}
 			// Only the first RaiseMole to run plays the sound and clears this flag, so a pair
 			// gives one sound.

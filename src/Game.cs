@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 [System.Serializable]
 public partial class Game : MonoBehaviour {
@@ -494,7 +495,7 @@ public partial class Game : MonoBehaviour {
 		RankNames[0] = "Conscript";
 		RankNames[1] = "Private";
 		RankNames[2] = "Pvt First Class";
-		RankNames[3] = "Commander General";
+		RankNames[3] = "Specialist";
 		RankNames[4] = "Lance Corporal";
 		
 		RankNames[5] = "Corporal";
@@ -623,17 +624,17 @@ public partial class Game : MonoBehaviour {
 		Saver.Set("ShotsFired", Saver.GetInt("ShotsFired") + 1);
 		
 		if (Menus.MatchAction != "") Menus.AppendMatchAction(",,");
-		var XValue = (Mathf.Round(Destination.x * 10) / 10).ToString("F1");
-		var YValue = (Mathf.Round(Destination.y * 10) / 10).ToString("F1");
-		var ZValue = (Mathf.Round(Destination.z * 10) / 10).ToString("F1");
+		var XValue = (Mathf.Round(Destination.x * 10) / 10).ToString("F1", CultureInfo.InvariantCulture);
+		var YValue = (Mathf.Round(Destination.y * 10) / 10).ToString("F1", CultureInfo.InvariantCulture);
+		var ZValue = (Mathf.Round(Destination.z * 10) / 10).ToString("F1", CultureInfo.InvariantCulture);
 		
-		if (Mathf.Round(Destination.x * 10) / 10 == Mathf.Round(Destination.x)) XValue = Mathf.Round(Destination.x).ToString("F0");
-		if (Mathf.Round(Destination.y * 10) / 10 == Mathf.Round(Destination.y)) YValue = Mathf.Round(Destination.y).ToString("F0");
-		if (Mathf.Round(Destination.z * 10) / 10 == Mathf.Round(Destination.z)) ZValue = Mathf.Round(Destination.z).ToString("F0");
+		if (Mathf.Round(Destination.x * 10) / 10 == Mathf.Round(Destination.x)) XValue = Mathf.Round(Destination.x).ToString("F0", CultureInfo.InvariantCulture);
+		if (Mathf.Round(Destination.y * 10) / 10 == Mathf.Round(Destination.y)) YValue = Mathf.Round(Destination.y).ToString("F0", CultureInfo.InvariantCulture);
+		if (Mathf.Round(Destination.z * 10) / 10 == Mathf.Round(Destination.z)) ZValue = Mathf.Round(Destination.z).ToString("F0", CultureInfo.InvariantCulture);
 		
 		var FireData = XValue + "," + YValue + "," + ZValue;
-		var TimeSince = (Time.time - LastFire).ToString("F2");
-		if (Mathf.Round((Time.time - LastFire) * 10) / 10 == Mathf.Round((Time.time - LastFire) * 100) / 100) TimeSince = (Time.time - LastFire).ToString("F1");
+		var TimeSince = (Time.time - LastFire).ToString("F2", CultureInfo.InvariantCulture);
+		if (Mathf.Round((Time.time - LastFire) * 10) / 10 == Mathf.Round((Time.time - LastFire) * 100) / 100) TimeSince = (Time.time - LastFire).ToString("F1", CultureInfo.InvariantCulture);
 		if (TimeSince.Substring(0, 1) == "0") TimeSince = TimeSince.Substring(1, TimeSince.Length - 1);
 		Menus.AppendMatchAction(TimeSince + "," + FireData);
 		LastFire = Time.time;

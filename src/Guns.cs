@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 // One weapon the player can own: shown on the Weapons screen, fired by Guns.
 // Accuracy, Recoil and ReloadSpeed run from 0 (worst) to about 1 (best); Game writes the upgraded
@@ -124,7 +125,7 @@ public class Guns : MonoBehaviour {
 	public virtual IEnumerator OpponentFire (string Destination) {
 		if (!AllowOpponentFire) yield break;
 		string[] Parts = Destination.Split(","[0]);
-		Vector3 Target = new Vector3(float.Parse(Parts[0]), float.Parse(Parts[1]), float.Parse(Parts[2]));
+		Vector3 Target = new Vector3(float.Parse(Parts[0], CultureInfo.InvariantCulture), float.Parse(Parts[1], CultureInfo.InvariantCulture), float.Parse(Parts[2], CultureInfo.InvariantCulture));
 		RaycastHit Hit;
 		if (Physics.Raycast(OpponentBulletPosition, Target - OpponentBulletPosition, out Hit, 1000)) SendMessage("GunsHit", new BulletInfo(false, Hit, OpponentBulletPosition, LocalPoint(Hit)));
 		OppGunSource.Play();

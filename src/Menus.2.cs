@@ -964,7 +964,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 							{
 								// A zone tag needs both numbers. Example: "Play B,0.8,0.6" gives a
 								// zone of (0.8, 0.6).
-								ButtonsTouchZonesArray.Add(new Vector2(float.Parse(NameArray[1]), float.Parse(NameArray[2])));
+								ButtonsTouchZonesArray.Add(new Vector2(float.Parse(NameArray[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(NameArray[2], System.Globalization.CultureInfo.InvariantCulture)));
 							}
 							else
 							{
@@ -990,7 +990,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 							{
 								ScrollsDirectionArray.Add(false);
 							}
-							ScrollsLimitArray.Add(float.Parse(NameArray[2]));
+							ScrollsLimitArray.Add(float.Parse(NameArray[2], System.Globalization.CultureInfo.InvariantCulture));
 						}
 					}
 				}

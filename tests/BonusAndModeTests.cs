@@ -207,9 +207,17 @@ public class BonusAndModeTests : GameTest
 		Assert.Equal(7, Targets("Mole(Clone)").Length);
 		Func<(string Path, Vector3 At), bool> up = t => t.At.y > Game.OutdoorGroundPosition(t.At.z) + 2;
 		Assert.DoesNotContain(Targets("Mole(Clone)"), t => up(t));
+		float[] ground = Game.InstantiatedTargets.Take(7).Select(m => m.transform.position.y).ToArray();
 		Assert.Equal(0, ShootAt("Mole(Clone)", shots: 2));
 		for (int i = 0; i < 50 && !Targets("Mole(Clone)").Any(up); i++) Host.Wait(0.1f);
 		Assert.Equal(1, ShootAt("Mole(Clone)", up));
+		// Every mole that a pop can draw (0, 1, 2, 3 and 5) is up: the next pop waits and the round runs on.
+		foreach (int mole in new[] { 0, 1, 2, 3, 5 })
+		{
+			Transform raised = Game.InstantiatedTargets[mole].transform;
+			raised.position = new Vector3(raised.position.x, ground[mole] + 5.1f, raised.position.z);
+		}
+		DoesNotFreeze(() => Host.Wait(5));
 		EndsAtTimeWith(1);
 	}
 

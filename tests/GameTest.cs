@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +13,7 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly Host Host = new Host();
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	protected GameTest()
 	{
@@ -22,7 +25,11 @@ public abstract class GameTest : IDisposable
 	/// <summary>Quits and opens the game again on the same saved data, as a person reopening the app.</summary>
 	protected void Restart() => Host.Load();
 
-	public void Dispose() => File.Delete(prefs);
+	public void Dispose()
+	{
+		File.Delete(prefs);
+		CultureInfo.CurrentCulture = culture;
+	}
 
 	protected static Game Game => Game.Menu.GetComponent<Game>();
 	protected static Menus Menu => Menus.Menu;
@@ -41,4 +48,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected bool Shows(string name) => GameObject.Find(name) != null;
+
+	/// <summary>Fails when the game does not come back from the action within a minute (it froze).</summary>
+	protected static void DoesNotFreeze(Action action) => Assert.True(Task.Run(action).Wait(TimeSpan.FromMinutes(1)), "the game froze");
 }

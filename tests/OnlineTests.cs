@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -144,6 +145,8 @@ public class OnlineTests : GameTest
 	public void APracticeRoundIsReportedAndReplayedAsTheNextOpponent()
 	{
 		FreshServer();
+		// On devices that write a decimal comma.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		int recorded;
 		using (new Device("match-a", "ALICE")) recorded = PlayPractice();
 		Assert.True(recorded > 0);
@@ -270,5 +273,14 @@ public class OnlineTests : GameTest
 		Tap("MainFeature");
 		WaitFor("text FeatureName: ALICE", 3);
 		Assert.Equal("PRIVATE (1)", Text("FeatureRank"));
+		Tap("FeatureBack");
+		// A page that is no featured player shows the error and leaves the menu as it was.
+		ServerProcess.Answering("<html>Service unavailable</html>", () =>
+		{
+			Tap("MainFeature");
+			WaitFor("PopupHeadText: " + Loc.L("Error").ToUpper(), 3);
+		});
+		Assert.True(Shows("Main") && !Shows("Feature") && !Shows("Loading"));
+		Assert.Empty(Host.NewErrors());
 	}
 }

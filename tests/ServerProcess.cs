@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading;
 
 /// <summary>The server stand-in, started for the test run the way the README starts it for play: its own process
@@ -35,6 +36,35 @@ public static class ServerProcess
 		{
 			try { using (new TcpClient("127.0.0.1", port)) return; }
 			catch (SocketException) { Thread.Sleep(100); }
+		}
+	}
+
+	/// <summary>While the action runs, every request gets this page (status 200) in place of the server's answer, as
+	/// from a proxy's error page.</summary>
+	public static void Answering(string page, Action action)
+	{
+		Stop();
+		var listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				while (true)
+					using (var client = listener.AcceptTcpClient())
+					{
+						var stream = client.GetStream();
+						stream.ReadAtLeast(new byte[8192], 1);
+						stream.Write(Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + Encoding.UTF8.GetByteCount(page) + "\r\nConnection: close\r\n\r\n" + page));
+					}
+			}
+			catch (SocketException) { }
+		}) { IsBackground = true }.Start();
+		try { action(); }
+		finally
+		{
+			listener.Stop();
+			Start();
 		}
 	}
 
