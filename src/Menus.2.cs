@@ -109,7 +109,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 					int ScrollIndex = 0;
 					for (; ScrollIndex < Scrolls.Length; ScrollIndex++)
 					{
-						if (Scrolls[ScrollIndex].activeInHierarchy == true && CheckButtonTouch(Scrolls[ScrollIndex].guiTexture, ScrollIndex, Touch) == true)
+						if (Scrolls[ScrollIndex].activeInHierarchy == true && CheckButtonTouch(Scrolls[ScrollIndex].guiTexture, -1, Touch) == true)
 						{
 							PossibleButts[v] = Scrolls[ScrollIndex];
 							v++;
@@ -313,7 +313,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 					else if (Buttons[i].guiTexture.texture.name == "Back" + Settings.Suffix)
 					{
 						// To pick a Back button it is highlighted for a moment and kept only if
-						// nothing sits in front of it. Otherwise the earlier choice is restored.
+						// nothing sits in front of it. Otherwise the earlier choice, if any, is restored.
 						// EXIT matches do not stop the loop.
 						GameObject OriginalButton = ChosenButton;
 						HighlightButton(Buttons[i]);
@@ -323,7 +323,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 							Success = true;
 							break;
 						}
-						HighlightButton(OriginalButton);
+						if (OriginalButton != null) HighlightButton(OriginalButton);
 					}
 				}
 			}
@@ -515,8 +515,8 @@ public partial class Menus : UnityEngine.MonoBehaviour
 		//	Temporarily assigns screen middle point
 		Vector2 Middle;
 		Middle = new Vector2(0,0);
-		//	Get the touch zone
-		Vector2 TouchZone = ButtonsTouchZones[ButtonArraySlot];
+		//	Get the touch zone (a scroll, slot -1, has none and takes its whole rect)
+		Vector2 TouchZone = ButtonArraySlot < 0 ? new Vector2(1f, 1f) : ButtonsTouchZones[ButtonArraySlot];
 		//	Gets Button Rect
 		ButtonRect = TargetButton.pixelInset;
 		// pixelInset is measured from the screen centre, hence the Screen/2 offsets. The negative

@@ -445,10 +445,10 @@ public partial class Menus : MonoBehaviour
             PosDir = int.Parse(SplitName[1]);
         }
         string[] Trans;
-        // Each "key" in double quotes is replaced by Loc.L(key), one pair per pass until no quote
+        // Each "key" in double quotes is replaced by Loc.L(key), one pair per pass until no pair
         // is left. If the key's second character is unchanged by ToUpper, the whole text is
         // uppercased: "PLAY" and "A1" are, "Play" is not.
-        for (Trans = Target.text.Split(new char[] { "\""[0] }); Trans.Length > 1; Trans = Target.text.Split(new char[] { "\""[0] }))
+        for (Trans = Target.text.Split(new char[] { "\""[0] }); Trans.Length > 2; Trans = Target.text.Split(new char[] { "\""[0] }))
         {
             Target.text = Target.text.Replace("\"" + Trans[1].ToString() + "\"", Loc.L(Trans[1].ToString()));
             if (Trans[1].ToString().Length > 1 && Trans[1].ToString()[1].ToString() == Trans[1].ToString()[1].ToString().ToUpper())
@@ -535,15 +535,15 @@ public partial class Menus : MonoBehaviour
 
     /// <summary>
     /// Every LineLength characters it looks back for the last space and puts a newline before it,
-    /// keeping the space at the start of the next line. "aaa bbb ccc" with 5 gives "aaa\n bbb\n
-    /// ccc".
+    /// keeping the space at the start of the next line; a word longer than a line stays whole.
+    /// "aaa bbb ccc" with 5 gives "aaa\n bbb\n ccc".
     /// </summary>
     public virtual string BreakText(string text, int LineLength)
     {
         for (int i = LineLength; i < text.Length; i += LineLength)
         {
             int ib = text.LastIndexOf(" ", i);
-            if (ib >= 0)
+            if (ib > 0 && text[ib - 1] != '\n')
             {
                 text = text.Substring(0, ib) + "\n" + text.Substring(ib, text.Length - ib);
                 i = ib;
@@ -646,7 +646,7 @@ public partial class Menus : MonoBehaviour
     {
         if (IsVR)
         {
-            GUITextureParents = new GameObject[Parents.Length];
+            GUITextureParents = new GameObject[GUITexturesArray.length];
             // GUITexturesArray3D must hold one object per GUITexturesArray entry at the same
             // index; the text arrays below follow the same rule.
             GUITextures = new GUITexture[GUITexturesArray.length];
@@ -691,7 +691,7 @@ public partial class Menus : MonoBehaviour
                     }
                 }
             }
-            GUITextParents = new GameObject[Parents.Length];
+            GUITextParents = new GameObject[GUITextsArray.length];
             GUITexts = new GUIText[GUITextsArray.length];
             GUITexts3D = new GameObject[GUITextsArray.length];
             GUITextsMeshes3D = new TextMesh[GUITextsArray.length];

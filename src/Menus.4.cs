@@ -346,9 +346,9 @@ public partial class Menus : MonoBehaviour
 							VRCrosshairV2.transform.localPosition =
 								new Vector3(VRCrosshairV2.transform.localPosition.x,
 								            VRCrosshairV2.transform.localPosition.y, 0);
-							// This compounds on the current scale every frame. The factor is 2 /
-							// Distance^0.2, which is exactly 1 at a distance of 32 and greater
-							// than 1 at nearer hits.
+							// The texture loop above set this scale from the pixel inset this frame,
+							// so it does not compound. The factor is 2 / Distance^0.2, which is
+							// exactly 1 at a distance of 32 and greater than 1 at nearer hits.
 							VRCrosshairH1.transform.localScale =
 								(2*VRCrosshairH1.transform.localScale) / Mathf.Pow(Distance, 0.2F);
 							VRCrosshairH2.transform.localScale =
@@ -374,9 +374,9 @@ public partial class Menus : MonoBehaviour
 						var RevisedRay = new Ray((OVRCameraLeft.position + OVRCameraRight.position) / 2,
                                             VRCrosshairParent.transform.forward);
 						var RevisedHit = new RaycastHit();
-						// The revised aim is used only when the gaze ray did not hit a button.
+						// The revised aim is used only when the revised ray did not hit a button.
 						if (Physics.Raycast(RevisedRay, out RevisedHit, Mathf.Infinity) &&
-						    hit.collider.gameObject.layer != 7)
+						    RevisedHit.collider.gameObject.layer != 7)
 						{
 							// Position everything
 							Distance = Vector3.Distance(transform.position, RevisedHit.point);
@@ -432,7 +432,7 @@ public partial class Menus : MonoBehaviour
 						CrosshairRotationLastFrame = VRCrosshairParent.transform.rotation *
 							Quaternion.Euler(Mathf.Pow(ControllerAxis(3), 2) * AdditionalRotationTargetX * 0.7F,
 								             Mathf.Pow(ControllerAxis(2), 2) * AdditionalRotationTargetY * 0.7F, 0);
-						VRCrosshairParent.transform.LookAt(RevisedHit.point, transform.up);
+						if (RevisedHit.collider != null) VRCrosshairParent.transform.LookAt(RevisedHit.point, transform.up);
 					}
 				}
 
@@ -456,16 +456,17 @@ public partial class Menus : MonoBehaviour
 					Vector3.Distance(transform.position, VRPointFontPosition2) * 0.01F * TheScale;
 
 				// Check if the reload prefab and/or the look down prefab are enabled, and position them accordingly
-				if (VRGunsReloadShoot.gameObject.activeInHierarchy)
+				// With nothing hit they stay where the overlay put them, in view
+				if (RaycastGood && VRGunsReloadShoot.gameObject.activeInHierarchy)
 				{
 					VRGunsReloadShoot.transform.position = hit.point;
 					VRGunsReloadShoot.transform.rotation = transform.rotation;
-					// Raising the distance to the power 1 is the distance itself. The scale
-					// compounds on the previous frame's value.
+					// Raising the distance to the power 1 is the distance itself. The texture
+					// loop above set the base scale this frame.
 					VRGunsReloadShoot.transform.localScale = 1.3f * VRGunsReloadShoot.transform.localScale *
 						Mathf.Pow(Vector3.Distance(transform.position, hit.point), 1);
 				}
-				else if (VRGunsReloadLookDown.gameObject.activeInHierarchy)
+				else if (RaycastGood && VRGunsReloadLookDown.gameObject.activeInHierarchy)
 				{
 					VRGunsReloadLookDown.transform.position = hit.point;
 					VRGunsReloadLookDown.transform.rotation = transform.rotation;

@@ -264,6 +264,7 @@ public virtual void LeaderboardsGotScores(string[] Message)
 	{
 		if (IsVR && LexC > 9) { break; }
 		string[] LineSplotch = SplitRight[LexC].ToString().Split('-');
+		if (LineSplotch.Length < 2) { LeaderboardsScoresFailed(); return; }
 		if (!(LexC == 6 && LineSplotch[0].ToString() == WWW.EscapeURL(PlayerName))) {
 			RightNames = RightNames + LineSplotch[0].ToString() + "\n";
 			RightScores = RightScores + LineSplotch[1].ToString() + "\n";
@@ -490,7 +491,8 @@ public static int Completion()
 		Total++;
 	}
 
-	return (Progresses/(Total*100));
+	//	The average progress, in percent (0 with no achievements)
+	return Total == 0 ? 0 : Progresses / Total;
 }
 
 public virtual void InitializeUser()

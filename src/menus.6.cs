@@ -152,10 +152,10 @@ public partial class Menus : MonoBehaviour {
 	
 	public string MultiplayerTrimValue(float Variable, int SpotsAfterDecimal) {
 		var TenToThe = Mathf.Pow(10, SpotsAfterDecimal);
-		var OneHundredToThe = Mathf.Pow(100, SpotsAfterDecimal);
+		var TenToTheFewer = Mathf.Pow(10, SpotsAfterDecimal - 1);
 		var Result = (Mathf.Round(Variable * TenToThe) / TenToThe).ToString("F" + SpotsAfterDecimal);
 		if(SpotsAfterDecimal!=0){
-			if(Mathf.Round(Variable * TenToThe) / TenToThe == Mathf.Round(Variable * OneHundredToThe) / OneHundredToThe) Result = Variable.ToString("F" + (SpotsAfterDecimal - 1));
+			if(Mathf.Round(Variable * TenToThe) / TenToThe == Mathf.Round(Variable * TenToTheFewer) / TenToTheFewer) Result = Variable.ToString("F" + (SpotsAfterDecimal - 1));
 			if(Result.Substring(0,1)=="0") Result = Result.Substring(1,Result.Length-1);
 		}
 		return Result;
@@ -218,7 +218,7 @@ public partial class Menus : MonoBehaviour {
 					Counter += Time.deltaTime;
 					yield return null;
 				}
-				if(IsSim) SendMessage("RematchDeniedByOpponent", SendMessageOptions.DontRequireReceiver);
+				if(IsSim && !WaitingForRematch) SendMessage("RematchDeniedByOpponent", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

@@ -21,6 +21,8 @@ public class MenuTests : GameTest
 		Assert.Contains("text TickerRankValue: (3)", Screen);
 		Assert.Same(Game.GetRankBadge(3), Game.TickerBadge.texture);
 		Assert.True(Game.MenuMusic.isPlaying);
+		Tap("TickerPlayer");
+		Assert.Contains("text ProfileRank: SPECIALIST (3)", Screen);
 		Assert.Empty(Host.NewErrors());
 	}
 
@@ -222,6 +224,12 @@ public class MenuTests : GameTest
 		Host.Back();
 		Host.JoystickButton("Button 1");
 		Assert.False(Shows("Popup"));
+		// Nothing highlighted yet, and the Suite's Back lies under BonusMaps' own: cancel presses the front one.
+		Restart();
+		Tap("MainPlay", "SuiteSpace");
+		Host.JoystickButton("Button 1");
+		Assert.True(Shows("Suite") && !Shows("BonusMaps"));
+		Assert.Empty(Host.NewErrors());
 	}
 
 	[Fact]
@@ -232,6 +240,10 @@ public class MenuTests : GameTest
 		Assert.Contains("text PopupHeadText: NOTE\ntext PopupText: THIS MESSAGE IS LONG /  ENOUGH TO BE BROKEN\ntext Popup1Text: OK\n", Screen);
 		Tap("Popup1");
 		Assert.False(Shows("Popup"));
+		// A word longer than a line stays whole.
+		DoesNotFreeze(() => Menu.Popup1("Link", "See http://example.com/shooting/gallery/help today", "Note"));
+		Assert.Contains("text PopupText: SEE /  HTTP://EXAMPLE.COM/SHOOTING/GALLERY/HELP TODAY\n", Screen);
+		Tap("Popup1");
 		Menu.PopupShare("Share", "Tell your friends", "Share");
 		Assert.Contains("button PopupShareFacebook", Screen);
 		Tap("PopupShareTwitter");
@@ -251,7 +263,11 @@ public class MenuTests : GameTest
 	public void ScreenSizeChangeLaysTheMenusOutAgain()
 	{
 		LoadReturningPlayer();
-		Host.Resize(1024, 768);
+		// A text with a lone double quote (an inch mark) keeps it.
+		Menu.Popup("Screen", "Now on a 10\" tablet");
+		DoesNotFreeze(() => Host.Resize(1024, 768));
+		Assert.Contains("text PopupText: NOW ON A 10\" TABLET\n", Screen);
+		Tap("EXIT");
 		Assert.Contains("button MainPlay 512,437", Screen);
 		Tap("MainSettings");
 		Assert.Contains("button SettingsBack 104,113", Screen);
