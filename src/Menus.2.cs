@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityScript.Lang;
 using Boo.Lang;
 using Boo.Lang.Runtime;
@@ -964,7 +965,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 							{
 								// A zone tag needs both numbers. Example: "Play B,0.8,0.6" gives a
 								// zone of (0.8, 0.6).
-								ButtonsTouchZonesArray.Add(new Vector2(float.Parse(NameArray[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(NameArray[2], System.Globalization.CultureInfo.InvariantCulture)));
+								ButtonsTouchZonesArray.Add(new Vector2(float.Parse(NameArray[1], CultureInfo.InvariantCulture), float.Parse(NameArray[2], CultureInfo.InvariantCulture)));
 							}
 							else
 							{
@@ -990,7 +991,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 							{
 								ScrollsDirectionArray.Add(false);
 							}
-							ScrollsLimitArray.Add(float.Parse(NameArray[2], System.Globalization.CultureInfo.InvariantCulture));
+							ScrollsLimitArray.Add(float.Parse(NameArray[2], CultureInfo.InvariantCulture));
 						}
 					}
 				}
