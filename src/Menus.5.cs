@@ -224,7 +224,7 @@ public virtual void LeaderboardsSetup()
 
 public virtual IEnumerator LeaderboardsCall()
 {
-	return new fd(this).GetEnumerator();
+	return new LeaderboardsCallGenerator(this).GetEnumerator();
 }
 
 public virtual void LeaderboardsGotScores(string[] Message)
@@ -633,7 +633,7 @@ public virtual void CheckUnlocks()
 
 public virtual IEnumerator ClaimPrizeHit(bool VersionCheckBeSureToHandlePrizesInPrizeClaimed)
 {
-	return new ff(this).GetEnumerator();
+	return new ClaimPrizeHitGenerator(this).GetEnumerator();
 }
 
 public virtual void RequestFailed()

@@ -651,7 +651,7 @@ public partial class Menus : MonoBehaviour
 	public virtual void InitializeTouch()
 	{
 		Touches = new CustomTouch[0];
-		StartCoroutine_Auto(new ef(this).GetEnumerator());
+		StartCoroutine_Auto(new CheckControllerGenerator(this).GetEnumerator());
 		RecentlyHighlighted = new List<GameObject>();
 		return;
 	}

@@ -5,29 +5,29 @@ using UnityEngine;
 using UnityScript.Lang;
 
 public partial class Menus  {
-	internal sealed partial class ef : global::Boo.Lang.GenericGenerator<object> {
+	internal sealed partial class CheckControllerGenerator : global::Boo.Lang.GenericGenerator<object> {
 		internal global::Menus self;
 
-		public ef(global::Menus self_) {
+		public CheckControllerGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.ef.eg(self);
+				return new global::Menus.CheckControllerGenerator.Enumerator(self);
 			}
-		internal sealed partial class eg : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
-			internal int aer, aes, aeu;
+		internal sealed partial class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+			internal int stepX, stepY, i;
 
-			internal global::System.Collections.Generic.List<global::UnityEngine.GameObject> aet;
+			internal global::System.Collections.Generic.List<global::UnityEngine.GameObject> candidates;
 
-			internal global::UnityEngine.GameObject aev;
+			internal global::UnityEngine.GameObject target;
 
-			internal float aew, aex;
+			internal float targetPosition, leastOffset;
 
-			internal global::Menus aey;
+			internal global::Menus self;
 
-			public eg(global::Menus self_) {
-					aey = self_;
+			public Enumerator(global::Menus self_) {
+					self = self_;
 				}
 
 			public override bool MoveNext() {
@@ -36,127 +36,127 @@ public partial class Menus  {
 					Menus.IsController = false;
 					return false;
 				}
-				if (!(Menus.ControllerAxis(5) >= 0.1f)) aey.TriggerLeftReleased = true;
-				if (!(Menus.ControllerAxis(4) >= 0.1f)) aey.TriggerRightReleased = true;
+				if (!(Menus.ControllerAxis(5) >= 0.1f)) self.TriggerLeftReleased = true;
+				if (!(Menus.ControllerAxis(4) >= 0.1f)) self.TriggerRightReleased = true;
 				if (!Menus.IsVR) {
-					if (!(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(1)) <= 0.5f) && !aey.ShiftedY || !(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(0)) <= 0.5f) && !aey.ShiftedX) {
-						aer = 0;
-						aes = 0;
-						if (!(Menus.ControllerAxis(1) <= 0.5f)) aes = -1; else if (!(Menus.ControllerAxis(1) >= -0.5f)) aes = 1;
-						if (!(Menus.ControllerAxis(0) <= 0.5f)) aer = 1; else if (!(Menus.ControllerAxis(0) >= -0.5f)) aer = -1;
-						if (aes != 0) aey.ShiftedY = true;
-						if (aer != 0) aey.ShiftedX = true;
-						if (aey.ChosenButton == null) {
-							if (aes == -1) aey.CurrentY = 999999; else if (aes == 1) aey.CurrentY = -999999;
-							if (aer == -1) aey.CurrentX = 999999; else if (aer == 1) aey.CurrentX = -999999;
+					if (!(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(1)) <= 0.5f) && !self.ShiftedY || !(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(0)) <= 0.5f) && !self.ShiftedX) {
+						stepX = 0;
+						stepY = 0;
+						if (!(Menus.ControllerAxis(1) <= 0.5f)) stepY = -1; else if (!(Menus.ControllerAxis(1) >= -0.5f)) stepY = 1;
+						if (!(Menus.ControllerAxis(0) <= 0.5f)) stepX = 1; else if (!(Menus.ControllerAxis(0) >= -0.5f)) stepX = -1;
+						if (stepY != 0) self.ShiftedY = true;
+						if (stepX != 0) self.ShiftedX = true;
+						if (self.ChosenButton == null) {
+							if (stepY == -1) self.CurrentY = 999999; else if (stepY == 1) self.CurrentY = -999999;
+							if (stepX == -1) self.CurrentX = 999999; else if (stepX == 1) self.CurrentX = -999999;
 						}
-						if (aes == -1 || aes == 1) {
-							aet = new global::System.Collections.Generic.List<global::UnityEngine.GameObject>();
-							aeu = 0;
-							for (; aeu < aey.Buttons.Length; aeu++) if (aey.Buttons[aeu].activeInHierarchy && ((global::UnityEngine.Behaviour) aey.Buttons[aeu].guiTexture).enabled && aey.Buttons[aeu] != aey.ChosenButton) {
-								if (aes != -1 || !(aey.Buttons[aeu].guiTexture.pixelInset.y < aey.CurrentY)) {
-									if (aes != 1) {
+						if (stepY == -1 || stepY == 1) {
+							candidates = new global::System.Collections.Generic.List<global::UnityEngine.GameObject>();
+							i = 0;
+							for (; i < self.Buttons.Length; i++) if (self.Buttons[i].activeInHierarchy && self.Buttons[i].guiTexture.enabled && self.Buttons[i] != self.ChosenButton) {
+								if (stepY != -1 || !(self.Buttons[i].guiTexture.pixelInset.y < self.CurrentY)) {
+									if (stepY != 1) {
 										continue;
 									}
-									if (aey.Buttons[aeu].guiTexture.pixelInset.y <= aey.CurrentY) {
-										continue;
-									}
-								}
-								aet.Add(aey.Buttons[aeu]);
-							}
-							aev = null;
-							if (aes == -1) aew = -99999; else aew = 99999;
-							aex = 99999;
-							if (aey.ChosenButton != null) {
-								aeu = 0;
-								for (; aeu < aet.Count; aeu++) if (!(global::UnityEngine.Mathf.Abs(aet[aeu].guiTexture.pixelInset.x - aey.ChosenButton.guiTexture.pixelInset.x) >= aex)) aex = global::UnityEngine.Mathf.Abs(aet[aeu].guiTexture.pixelInset.x - aey.ChosenButton.guiTexture.pixelInset.x);
-							}
-							aeu = 0;
-							for (; aeu < aet.Count; aeu++) {
-								if (!(aey.ChosenButton == null)) if (global::UnityEngine.Mathf.Abs(aet[aeu].guiTexture.pixelInset.x - aey.ChosenButton.guiTexture.pixelInset.x) >= aex + 5 * Settings.Scale) {
-										continue;
-									}
-								if (aes != -1 || !(aet[aeu].guiTexture.pixelInset.y > aew)) {
-									if (aes != 1) {
-										continue;
-									}
-									if (aet[aeu].guiTexture.pixelInset.y >= aew) {
+									if (self.Buttons[i].guiTexture.pixelInset.y <= self.CurrentY) {
 										continue;
 									}
 								}
-								aew = aet[aeu].guiTexture.pixelInset.y;
-								aev = aet[aeu];
+								candidates.Add(self.Buttons[i]);
 							}
-							if (aev != null) aey.HighlightButton(aev);
+							target = null;
+							if (stepY == -1) targetPosition = -99999; else targetPosition = 99999;
+							leastOffset = 99999;
+							if (self.ChosenButton != null) {
+								i = 0;
+								for (; i < candidates.Count; i++) if (!(global::UnityEngine.Mathf.Abs(candidates[i].guiTexture.pixelInset.x - self.ChosenButton.guiTexture.pixelInset.x) >= leastOffset)) leastOffset = global::UnityEngine.Mathf.Abs(candidates[i].guiTexture.pixelInset.x - self.ChosenButton.guiTexture.pixelInset.x);
+							}
+							i = 0;
+							for (; i < candidates.Count; i++) {
+								if (!(self.ChosenButton == null)) if (global::UnityEngine.Mathf.Abs(candidates[i].guiTexture.pixelInset.x - self.ChosenButton.guiTexture.pixelInset.x) >= leastOffset + 5 * Settings.Scale) {
+										continue;
+									}
+								if (stepY != -1 || !(candidates[i].guiTexture.pixelInset.y > targetPosition)) {
+									if (stepY != 1) {
+										continue;
+									}
+									if (candidates[i].guiTexture.pixelInset.y >= targetPosition) {
+										continue;
+									}
+								}
+								targetPosition = candidates[i].guiTexture.pixelInset.y;
+								target = candidates[i];
+							}
+							if (target != null) self.HighlightButton(target);
 						}
-						if (aer == -1 || aer == 1) {
-							aet = new global::System.Collections.Generic.List<global::UnityEngine.GameObject>();
-							aeu = 0;
-							for (; aeu < aey.Buttons.Length; aeu++) if (aey.Buttons[aeu].activeInHierarchy && ((global::UnityEngine.Behaviour) aey.Buttons[aeu].guiTexture).enabled && aey.Buttons[aeu] != aey.ChosenButton) {
-								if (aer != -1 || !(aey.Buttons[aeu].guiTexture.pixelInset.x < aey.CurrentX)) {
-									if (aer != 1) {
+						if (stepX == -1 || stepX == 1) {
+							candidates = new global::System.Collections.Generic.List<global::UnityEngine.GameObject>();
+							i = 0;
+							for (; i < self.Buttons.Length; i++) if (self.Buttons[i].activeInHierarchy && self.Buttons[i].guiTexture.enabled && self.Buttons[i] != self.ChosenButton) {
+								if (stepX != -1 || !(self.Buttons[i].guiTexture.pixelInset.x < self.CurrentX)) {
+									if (stepX != 1) {
 										continue;
 									}
-									if (aey.Buttons[aeu].guiTexture.pixelInset.x <= aey.CurrentX) {
-										continue;
-									}
-								}
-								aet.Add(aey.Buttons[aeu]);
-							}
-							aev = null;
-							if (aer == -1) aew = -99999; else aew = 99999;
-							aex = 99999;
-							if (aey.ChosenButton != null) {
-								aeu = 0;
-								for (; aeu < aet.Count; aeu++) if (!(global::UnityEngine.Mathf.Abs(aet[aeu].guiTexture.pixelInset.y - aey.ChosenButton.guiTexture.pixelInset.y) >= aex)) aex = global::UnityEngine.Mathf.Abs(aet[aeu].guiTexture.pixelInset.y - aey.ChosenButton.guiTexture.pixelInset.y);
-							}
-							aeu = 0;
-							for (; aeu < aet.Count; aeu++) {
-								if (!(aey.ChosenButton == null)) if (global::UnityEngine.Mathf.Abs(aet[aeu].guiTexture.pixelInset.y - aey.ChosenButton.guiTexture.pixelInset.y) >= aex + 5 * Settings.Scale) {
-										continue;
-									}
-								if (aer != -1 || !(aet[aeu].guiTexture.pixelInset.x > aew)) {
-									if (aer != 1) {
-										continue;
-									}
-									if (aet[aeu].guiTexture.pixelInset.x >= aew) {
+									if (self.Buttons[i].guiTexture.pixelInset.x <= self.CurrentX) {
 										continue;
 									}
 								}
-								aew = aet[aeu].guiTexture.pixelInset.x;
-								aev = aet[aeu];
+								candidates.Add(self.Buttons[i]);
 							}
-							if (aev != null) aey.HighlightButton(aev);
-							aey.HighlightButton(aey.ControllerHighestButton());
+							target = null;
+							if (stepX == -1) targetPosition = -99999; else targetPosition = 99999;
+							leastOffset = 99999;
+							if (self.ChosenButton != null) {
+								i = 0;
+								for (; i < candidates.Count; i++) if (!(global::UnityEngine.Mathf.Abs(candidates[i].guiTexture.pixelInset.y - self.ChosenButton.guiTexture.pixelInset.y) >= leastOffset)) leastOffset = global::UnityEngine.Mathf.Abs(candidates[i].guiTexture.pixelInset.y - self.ChosenButton.guiTexture.pixelInset.y);
+							}
+							i = 0;
+							for (; i < candidates.Count; i++) {
+								if (!(self.ChosenButton == null)) if (global::UnityEngine.Mathf.Abs(candidates[i].guiTexture.pixelInset.y - self.ChosenButton.guiTexture.pixelInset.y) >= leastOffset + 5 * Settings.Scale) {
+										continue;
+									}
+								if (stepX != -1 || !(candidates[i].guiTexture.pixelInset.x > targetPosition)) {
+									if (stepX != 1) {
+										continue;
+									}
+									if (candidates[i].guiTexture.pixelInset.x >= targetPosition) {
+										continue;
+									}
+								}
+								targetPosition = candidates[i].guiTexture.pixelInset.x;
+								target = candidates[i];
+							}
+							if (target != null) self.HighlightButton(target);
+							self.HighlightButton(self.ControllerHighestButton());
 						}
 					}
-					if (aey.ShiftedY && !(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(1)) >= 0.4f)) aey.ShiftedY = false;
-					if (aey.ShiftedX && !(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(0)) >= 0.4f)) aey.ShiftedX = false;
+					if (self.ShiftedY && !(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(1)) >= 0.4f)) self.ShiftedY = false;
+					if (self.ShiftedX && !(global::UnityEngine.Mathf.Abs(Menus.ControllerAxis(0)) >= 0.4f)) self.ShiftedX = false;
 				}
 				return YieldDefault(2);
 			}}
 	}
 
 	[Serializable]
-	internal sealed class en : global::Boo.Lang.GenericGenerator<object> {
+	internal sealed class CycleWheelGenerator : global::Boo.Lang.GenericGenerator<object> {
 		internal global::Menus self;
 
-		public en(global::Menus self_) {
+		public CycleWheelGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.en.eo(self);
+				return new global::Menus.CycleWheelGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class eo : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
 			internal float phase;
 
             internal float shade;
 
             internal global::Menus self;
 
-			public eo(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -179,21 +179,21 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class fd : global::Boo.Lang.GenericGenerator<global::UnityEngine.WaitForSeconds> {
+	internal sealed class LeaderboardsCallGenerator : global::Boo.Lang.GenericGenerator<global::UnityEngine.WaitForSeconds> {
 		internal global::Menus self;
 
-		public fd(global::Menus self_) {
+		public LeaderboardsCallGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<global::UnityEngine.WaitForSeconds> GetEnumerator() {
-				return new global::Menus.fd.fe(self);
+				return new global::Menus.LeaderboardsCallGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class fe : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WaitForSeconds>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WaitForSeconds>, IEnumerator {
 			internal global::Menus self;
 
-			public fe(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -218,25 +218,25 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class ff : global::Boo.Lang.GenericGenerator<global::UnityEngine.WaitForSeconds> {
+	internal sealed class ClaimPrizeHitGenerator : global::Boo.Lang.GenericGenerator<global::UnityEngine.WaitForSeconds> {
 		internal global::Menus self;
 
-		public ff(global::Menus self_) {
+		public ClaimPrizeHitGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<global::UnityEngine.WaitForSeconds> GetEnumerator() {
-				return new global::Menus.ff.fg(self);
+				return new global::Menus.ClaimPrizeHitGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class fg : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WaitForSeconds>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WaitForSeconds>, IEnumerator {
 			internal string deviceTag;
 
             internal int verifyCode;
 
             internal global::Menus self;
 
-			public fg(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -265,21 +265,21 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class fj : global::Boo.Lang.GenericGenerator<object> {
+	internal sealed class FindMatchGenerator : global::Boo.Lang.GenericGenerator<object> {
 		internal int mode;
 
 		internal global::Menus self;
 
-		public fj(int Mode,global::Menus self_) {
+		public FindMatchGenerator(int Mode,global::Menus self_) {
 				mode = Mode;
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.fj.fk(mode, self);
+				return new global::Menus.FindMatchGenerator.Enumerator(mode, self);
 			}
 		[Serializable]
-		internal sealed class fk : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
 			internal global::UnityEngine.WWWForm form;
 
             internal global::UnityEngine.WWW request;
@@ -294,7 +294,7 @@ public partial class Menus  {
 
             internal global::Menus self;
 
-			public fk(int Mode, global::Menus self_) {
+			public Enumerator(int Mode, global::Menus self_) {
 					mode = Mode;
 					self = self_;
 				}
@@ -341,25 +341,25 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class fl : global::Boo.Lang.GenericGenerator<global::UnityEngine.WWW> {
+	internal sealed class ReportYourSimDataGenerator : global::Boo.Lang.GenericGenerator<global::UnityEngine.WWW> {
 		internal global::Menus self;
 
-		public fl(global::Menus self_) {
+		public ReportYourSimDataGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<global::UnityEngine.WWW> GetEnumerator() {
-				return new global::Menus.fl.fm(self);
+				return new global::Menus.ReportYourSimDataGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class fm : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WWW>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WWW>, IEnumerator {
 			internal global::UnityEngine.WWWForm form;
 
             internal global::UnityEngine.WWW request;
 
             internal global::Menus self;
 
-			public fm(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -386,18 +386,18 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class fp : global::Boo.Lang.GenericGenerator<object> {
+	internal sealed class RematchProcessBeganGenerator : global::Boo.Lang.GenericGenerator<object> {
 		internal global::Menus self;
 
-		public fp(global::Menus self_) {
+		public RematchProcessBeganGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.fp.fq(self);
+				return new global::Menus.RematchProcessBeganGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class fq : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
 			internal global::UnityEngine.WWWForm form;
 
             internal global::UnityEngine.WWW request;
@@ -414,7 +414,7 @@ public partial class Menus  {
 
             internal global::Menus self;
 
-			public fq(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -439,7 +439,7 @@ public partial class Menus  {
 					elapsed = 0;
 					replyDelay = global::UnityEngine.Random.Range(0.5f,10f);
 					graceTime = global::UnityEngine.Random.Range(6f,25f);
-					acceptChance = global::UnityEngine.Random.Range(((float)0),1f);
+					acceptChance = global::UnityEngine.Random.Range(0f,1f);
 					if (!Menus.IsSim) {
 						YieldDefault(1);
 						return false;
@@ -483,26 +483,26 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class fr : global::Boo.Lang.GenericGenerator<object> {
+	internal sealed class RematchRequestedByOpponentGenerator : global::Boo.Lang.GenericGenerator<object> {
 		internal string message;
 
 		internal global::Menus self;
 
-		public fr(string Message, global::Menus self_) {
+		public RematchRequestedByOpponentGenerator(string Message, global::Menus self_) {
 				message = Message;
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.fr.fs(message, self);
+				return new global::Menus.RematchRequestedByOpponentGenerator.Enumerator(message, self);
 			}
 		[Serializable]
-		internal sealed class fs : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
 			internal string message;
 
             internal global::Menus self;
 
-			public fs(string Message, global::Menus self_) {
+			public Enumerator(string Message, global::Menus self_) {
 					message = Message;
 					self = self_;
 				}
@@ -521,21 +521,21 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class ft : global::Boo.Lang.GenericGenerator<object> {
+	internal sealed class RematchHideButtonGenerator : global::Boo.Lang.GenericGenerator<object> {
 		internal global::Menus self;
 
-		public ft(global::Menus self_) {
+		public RematchHideButtonGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-				return new global::Menus.ft.fu(self);
+				return new global::Menus.RematchHideButtonGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class fu : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator {
 			internal global::Menus self;
 
-			public fu(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -550,21 +550,21 @@ public partial class Menus  {
 	}
 
 	[Serializable]
-	internal sealed class fx : global::Boo.Lang.GenericGenerator<global::UnityEngine.WaitForSeconds> {
+	internal sealed class GameCenterMatchmakerFoundMatchGenerator : global::Boo.Lang.GenericGenerator<global::UnityEngine.WaitForSeconds> {
 		internal global::Menus self;
 
-		public fx(global::Menus self_) {
+		public GameCenterMatchmakerFoundMatchGenerator(global::Menus self_) {
 				self = self_;
 			}
 
 		public override global::System.Collections.Generic.IEnumerator<global::UnityEngine.WaitForSeconds> GetEnumerator() {
-				return new global::Menus.fx.fy(self);
+				return new global::Menus.GameCenterMatchmakerFoundMatchGenerator.Enumerator(self);
 			}
 		[Serializable]
-		internal sealed class fy : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WaitForSeconds>, IEnumerator {
+		internal sealed class Enumerator : global::Boo.Lang.GenericGeneratorEnumerator<global::UnityEngine.WaitForSeconds>, IEnumerator {
 			internal global::Menus self;
 
-			public fy(global::Menus self_) {
+			public Enumerator(global::Menus self_) {
 					self = self_;
 				}
 
@@ -574,7 +574,7 @@ public partial class Menus  {
 				else if (!Menus.GameCenterFoundMatchRecently) {
 					Menus.GameCenterSend("Camera","StartMatch",self.GameCenterGenerateSyncData(),true);
 					Menus.GameCenterFoundMatchRecently = true;
-					return Yield(2, new global::UnityEngine.WaitForSeconds(((float)4)));
+					return Yield(2, new global::UnityEngine.WaitForSeconds(4f));
 				}
 				YieldDefault(1);
 				return false;

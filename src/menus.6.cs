@@ -77,7 +77,7 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	public IEnumerator ReportYourSimData() {
-		return new fl(this).GetEnumerator();
+		return new ReportYourSimDataGenerator(this).GetEnumerator();
 	}
 	
 	public void StartMatch(string Message) {
