@@ -239,7 +239,7 @@ public partial class Game : MonoBehaviour
             else if (Name == "WeaponsHelp2") ShowStatHelp(2);
             else if (Menu.Begins("WeaponsUpgrade"))
             {
-                int which = Menu.Trim();
+                int which = Menu.SelectedButtonNumber();
                 if (EnoughGold(int.Parse(WeaponsUpgradeCosts[which].text)))
                 {
                     SetGunUpgradeLevel(VisibleGun, which, GetGunUpgradeLevel(VisibleGun, which) + 1);

@@ -173,7 +173,7 @@ public partial class Game : MonoBehaviour {
 						if (part.name == "Flare"){
 							BulbFlares[flareIndex] = part.gameObject;
 							flareIndex++;}
-				StartCoroutine(TurnYellECL());}
+				StartCoroutine(LightBulbFlares());}
 			else if (mode == 6) {
 				Scaffolding.SetActive(true);
 				if (Menus.RandomSeed < 0){
@@ -275,7 +275,7 @@ public partial class Game : MonoBehaviour {
 					if (part.name == "Wheel" || part.name == "Rim"){
 						part.localEulerAngles = new Vector3(0, 180, 90 * 3);}
 				TireProgresses = new float[2];
-				StartCoroutine("TimerWaver");}
+				StartCoroutine("TireMoveTimer");}
 
 			else if (mode == 14){
 				MoleMounds.SetActive(true);

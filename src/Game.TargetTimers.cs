@@ -74,7 +74,7 @@ public partial class Game : MonoBehaviour{
 		}
 	}
 	
-	IEnumerator TimerWaver(){
+	IEnumerator TireMoveTimer(){
 		bool[] done=new bool[2];
 		float carind;
 		

@@ -154,7 +154,7 @@ public partial class Game : MonoBehaviour {
 	}
 	
 	
-	public IEnumerator TurnYellECL () {
+	public IEnumerator LightBulbFlares () {
 		yield return new WaitForSeconds(2);
 		for (int i = 0; i < BulbFlares.Length; i ++) BulbFlares[i].SetActive(true);
 		FX.PlayOneShot(Zap, 0.6f);

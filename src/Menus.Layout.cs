@@ -12,7 +12,7 @@ public partial class Menus : MonoBehaviour
 	/// don't parse, only the last one is used, so "Button7" gives 7. SelectedButton needs at least
 	/// two characters and a final digit.
 	/// </summary>
-	public virtual int Trim()
+	public virtual int SelectedButtonNumber()
 	{
 		int part;
 		return !int.TryParse(SelectedButton.Substring(SelectedButton.Length - 2, 2), out part)
