@@ -858,8 +858,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 		MenuObjects = BuiltinArray<GameObject>(MenusArray);
 		OriginalMenuNames = new string[MenuObjects.Length];
 		//	RestartMenus puts back the state after this setup: every first level menu hidden, everything inside them as it is now
-		adt = MenuObjects;
-		OriginalState = new bool[adt.Length];
+		OriginalState = new bool[MenuObjects.Length];
 		for (int i = 0; i < MenuObjects.Length; i++)
 		{
 			OriginalMenuNames[i] = MenuObjects[i].name;

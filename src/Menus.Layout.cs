@@ -21,14 +21,14 @@ public partial class Menus : MonoBehaviour
 	}
 
     /// <summary>
-    /// OriginalState must be at least as long as adt; entries pair by index.
+    /// OriginalState must be at least as long as MenuObjects; entries pair by index.
     /// </summary>
     public virtual void RestartMenus()
     {
         int i = default(int);
-        for (; i < adt.Length; i++)
+        for (; i < MenuObjects.Length; i++)
         {
-            adt[i].SetActive(OriginalState[i]);
+            MenuObjects[i].SetActive(OriginalState[i]);
         }
     }
 
@@ -49,13 +49,13 @@ public partial class Menus : MonoBehaviour
                 break;
             }
         }
-        int ia = default(int);
-        for (; ia < Children.Length; ia++)
+        int j = default(int);
+        for (; j < Children.Length; j++)
         {
-            if (MenuName == Children[ia].name)
+            if (MenuName == Children[j].name)
             {
-                Children[ia].SetActive(true);
-                CO = Children[ia];
+                Children[j].SetActive(true);
+                CO = Children[j];
                 break;
             }
         }
@@ -234,7 +234,6 @@ public partial class Menus : MonoBehaviour
                     }
                 }
             }
-            int MoveType = default(int);
             Transform posTrans = Target.transform;
             bool Searching = true;
             string[] Coords = null;
@@ -252,7 +251,7 @@ public partial class Menus : MonoBehaviour
                         ASSET_PATH = SplitName[i_0].Substring(1, SplitName[i_0].Length - 2);
                     }
                     string[] Parts = SplitName[i_0].Split(new char[] { ","[0] });
-                    if (int.TryParse(Parts[0], out MoveType))
+                    if (int.TryParse(Parts[0], out _))
                     {
                         Coords = SplitName[i_0].Split(new char[] { ","[0] });
                         Searching = false;
@@ -375,7 +374,7 @@ public partial class Menus : MonoBehaviour
 
     /// <summary>
     /// Name format "Asset x,y[,Colour]": the second token is split on commas. The first number goes
-    /// to ColorDir, used as the horizontal anchor, and the second to PosDir, the vertical one.
+    /// to XDir, the horizontal anchor, and the second to YDir, the vertical one.
     /// Non-numeric parts set the material colour from the Colors entry whose Name matches.
     /// </summary>
     public virtual void ResizeText(GUIText Target)
@@ -384,50 +383,48 @@ public partial class Menus : MonoBehaviour
         float Scale = Settings.Scale;
         string[] SplitName = Target.gameObject.name.Split(new char[] { " "[0] });
         string ASSET_PATH = SplitName[0];
-        // -2 means "not given". A lone number sets only the horizontal anchor, and PosDir stays
+        // -2 means "not given". A lone number sets only the horizontal anchor, and YDir stays
         // -2, so there is no vertical adjustment.
-        int ColorDir = -2;
-        int PosDir = -2;
+        int XDir = -2;
+        int YDir = -2;
         if (SplitName.Length > 1)
         {
             SplitName = SplitName[1].Split(new char[] { ","[0] });
-            int foo = default(int);
             for (int i = 0; i < SplitName.Length; i++)
             {
-                if (!int.TryParse(SplitName[i], out foo))
+                if (!int.TryParse(SplitName[i], out _))
                 {
-                    int ib = default(int);
-                    for (; ib < Colors.Length; ib++)
+                    int ColorIndex = default(int);
+                    for (; ColorIndex < Colors.Length; ColorIndex++)
                     {
-                        if (RuntimeServices.EqualityOperator(SplitName[i], Colors[ib].Name))
+                        if (RuntimeServices.EqualityOperator(SplitName[i], Colors[ColorIndex].Name))
                         {
-                            Target.material.color = Colors[ib].Col;
+                            Target.material.color = Colors[ColorIndex].Col;
                         }
                     }
                 }
                 else
                 {
-                    if (ColorDir == -2)
+                    if (XDir == -2)
                     {
-                        ColorDir = int.Parse(SplitName[i]);
+                        XDir = int.Parse(SplitName[i]);
                     }
                     else
                     {
-                        PosDir = int.Parse(SplitName[i]);
+                        YDir = int.Parse(SplitName[i]);
                     }
                 }
             }
         }
         // Without a number in its own name, the anchors come from the nearest ancestor whose
         // second token has a numeric second comma part. Colours on ancestors are not applied.
-        if (ColorDir == -2)
+        if (XDir == -2)
         {
-            int MoveType = default(int);
             Transform posTrans = Target.transform;
             bool Searching = true;
             while (Searching == GoBackUp)
             {
-                if (SplitName.Length > 1 && int.TryParse(SplitName[1], out MoveType))
+                if (SplitName.Length > 1 && int.TryParse(SplitName[1], out _))
                 {
                     Searching = false;
                 }
@@ -441,8 +438,8 @@ public partial class Menus : MonoBehaviour
                     }
                 }
             }
-            ColorDir = int.Parse(SplitName[0]);
-            PosDir = int.Parse(SplitName[1]);
+            XDir = int.Parse(SplitName[0]);
+            YDir = int.Parse(SplitName[1]);
         }
         string[] Trans;
         // Each "key" in double quotes is replaced by Loc.L(key), one pair per pass until no pair
@@ -487,27 +484,27 @@ public partial class Menus : MonoBehaviour
         }
         // Same margins as textures, without the width terms. 0 scales the offset about the centre,
         // e.g. x 100 at Scale 3 becomes 150.
-        if (ColorDir == -1)
+        if (XDir == -1)
         {
             Target.pixelOffset = new Vector2(-ScreenX / 2 - (-BasedX - Target.pixelOffset.x) * Scale / 2, Target.pixelOffset.y);
         }
-        else if (ColorDir == 0)
+        else if (XDir == 0)
         {
             Target.pixelOffset = new Vector2(Target.pixelOffset.x * Scale / 2, Target.pixelOffset.y);
         }
-        else if (ColorDir == 1)
+        else if (XDir == 1)
         {
             Target.pixelOffset = new Vector2(ScreenX / 2 - (BasedX - Target.pixelOffset.x) * Scale / 2, Target.pixelOffset.y);
         }
-        if (PosDir == -1)
+        if (YDir == -1)
         {
             Target.pixelOffset = new Vector2(Target.pixelOffset.x, -ScreenY / 2 - (-BasedY - Target.pixelOffset.y) * Scale / 2);
         }
-        else if (PosDir == 0)
+        else if (YDir == 0)
         {
             Target.pixelOffset = new Vector2(Target.pixelOffset.x, Target.pixelOffset.y * Scale / 2);
         }
-        else if (PosDir == 1)
+        else if (YDir == 1)
         {
             Target.pixelOffset = new Vector2(Target.pixelOffset.x, ScreenY / 2 - (BasedY - Target.pixelOffset.y) * Scale / 2);
         }
@@ -542,11 +539,11 @@ public partial class Menus : MonoBehaviour
     {
         for (int i = LineLength; i < text.Length; i += LineLength)
         {
-            int ib = text.LastIndexOf(" ", i);
-            if (ib > 0 && text[ib - 1] != '\n')
+            int SpaceIndex = text.LastIndexOf(" ", i);
+            if (SpaceIndex > 0 && text[SpaceIndex - 1] != '\n')
             {
-                text = text.Substring(0, ib) + "\n" + text.Substring(ib, text.Length - ib);
-                i = ib;
+                text = text.Substring(0, SpaceIndex) + "\n" + text.Substring(SpaceIndex, text.Length - SpaceIndex);
+                i = SpaceIndex;
             }
         }
         return text;

@@ -151,7 +151,6 @@ public partial class Menus : MonoBehaviour
 	
 	private Array MenusArray = null;
 	
-	private GameObject[] adt = null;
 	
 	private Array ParentsArray = null;
 	
