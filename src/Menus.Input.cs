@@ -103,7 +103,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 				{
 					//	We'll find out what's the highest button on which the touch is located
 					bool FoundScroll = false;
-					int v = 0;
+					int FoundCount = 0;
 					GameObject[] PossibleButts = new GameObject[10];
 					//	We'll check Scrollbars first
 					//	(Since Scrollbars are often behind buttons)
@@ -112,8 +112,8 @@ public partial class Menus : UnityEngine.MonoBehaviour
 					{
 						if (Scrolls[ScrollIndex].activeInHierarchy == true && CheckButtonTouch(Scrolls[ScrollIndex].guiTexture, -1, Touch) == true)
 						{
-							PossibleButts[v] = Scrolls[ScrollIndex];
-							v++;
+							PossibleButts[FoundCount] = Scrolls[ScrollIndex];
+							FoundCount++;
 							FoundScroll = true;
 							break;
 						}
@@ -123,15 +123,15 @@ public partial class Menus : UnityEngine.MonoBehaviour
 					{
 						if (Buttons[i].activeInHierarchy == true && CheckButtonTouch(Buttons[i].guiTexture, i, Touch) == true)
 						{
-							PossibleButts[v] = Buttons[i];
-							v++;
+							PossibleButts[FoundCount] = Buttons[i];
+							FoundCount++;
 						}
 					}
 					//	Now we loop through all buttons found and find the one that is highest
-					if (v > 0)
+					if (FoundCount > 0)
 					{
 						GameObject TheButt = null;
-						for (int i = 0; i < v; i++)
+						for (int i = 0; i < FoundCount; i++)
 						{
 							if (TheButt == null)
 							{
@@ -155,7 +155,7 @@ public partial class Menus : UnityEngine.MonoBehaviour
 							ActiveScroll = Scrolls[ScrollIndex];
 							// The limit list stores boxed values, so it must be unboxed as a
 							// float.
-							ActiveScrollLimit = (float) RuntimeServices.UnboxSingle(ScrollsLimitArray[ScrollIndex]);
+							ActiveScrollLimit = RuntimeServices.UnboxSingle(ScrollsLimitArray[ScrollIndex]);
 							CurrentScrollHorizontal = ScrollsDirection[ScrollIndex];
 							Inertia = 0;
 							// The name-based StopCoroutine only stops coroutines started by name,
@@ -441,10 +441,9 @@ public partial class Menus : UnityEngine.MonoBehaviour
 	
 	public virtual IEnumerator ScrollInertia(GameObject Scroll)
 	{
-		bool True = true;
 		while(Mathf.Abs(Inertia) > 0.02f)
 		{
-			if (CurrentScrollHorizontal == True)
+			if (CurrentScrollHorizontal)
 			{
 				Vector3 ScrollPosition = Scroll.transform.localPosition;
 				ScrollPosition.x += (Inertia * Time.deltaTime * 1);
@@ -597,10 +596,9 @@ public partial class Menus : UnityEngine.MonoBehaviour
 	
 	public virtual IEnumerator CheckController()
 	{
-		bool True = true;
 		// Polled every 0.25 s, so holding a direction moves the highlight at most four times a
 		// second. With nothing highlighted, the first active EXIT is picked.
-		while(True == true)
+		while(true)
 		{
 			//	Check if the directional buttons are being held down
 			float XAxis = ControllerAxis(0);
