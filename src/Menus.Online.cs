@@ -523,8 +523,8 @@ public partial class Menus : MonoBehaviour {
 	
 	public void PublishingAchievement(string AchievementAndScore) {
 		string[] AchievementAndScores = Regex.Split(AchievementAndScore, "\\+");
-		float BoardScoreFloat;
-		if(float.TryParse(AchievementAndScores[1], out BoardScoreFloat)) Achievement(AchievementAndScores[0], BoardScoreFloat);
+		float Progress;
+		if(float.TryParse(AchievementAndScores[1], out Progress)) Achievement(AchievementAndScores[0], Progress);
 		else Debug.LogError("Couldn't report " + AchievementAndScores[0] + " achievement because supplied value is not a float");
 	}
 	

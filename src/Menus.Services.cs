@@ -573,7 +573,7 @@ public virtual int ExperienceForCompletingLevel(int level)
 		if (level == 1) Total = 5 * Menu.kFactor; else
 		if (level == 99) Total = 10000 * Menu.kFactor; else
 		{
-			float LevelRatio = ((float)level/(float)Menu.kMaxLevel) * 10f;
+			float LevelRatio = ((float)level/Menu.kMaxLevel) * 10f;
 			Total = (int) (((150 * LevelRatio * LevelRatio) - (9 * LevelRatio * LevelRatio * LevelRatio))
 				* Menu.kFactor);
 		}
@@ -683,15 +683,15 @@ public static void HandleUnlocks(string[] data)
 		    int TieCount = 0;
 		    int.TryParse(data[2], out TieCount);
 
-		    int PopularityLinux = 0;
+		    int PopularityFields = 0;
 		    if (Mathf.Abs(Result) == 2 && Length >= 4)
 		    {
-		        PopularityLinux++;
+		        PopularityFields++;
 		        //Find out how popular the user is
 		        int Popularity = int.Parse(data[3]);
 
 		        //Clamp 0 to 100
-		        int TruePopularity = (int)Mathf.Clamp(Mathf.Round(((float)Popularity / 13f) * 100f), 0f, 100f);
+		        int TruePopularity = (int)Mathf.Clamp(Mathf.Round((Popularity / 13f) * 100f), 0f, 100f);
 		        Saver.Set("Popularity", TruePopularity);
                 
 		        Saver.Set("NumberOfFriendsWhoEnteredYourCode", Popularity);
@@ -701,11 +701,11 @@ public static void HandleUnlocks(string[] data)
 		    }
 
 		    //Get the tuning parameters (Format--> 0.5:1:1:1)
-		    if (Length >= 4 + PopularityLinux)
+		    if (Length >= 4 + PopularityFields)
 		    {
 		        string SuperString = string.Empty;
 		        string SuperSub = string.Empty;
-		        for (int i2 = 3 + PopularityLinux; i2 < Length; i2++)
+		        for (int i2 = 3 + PopularityFields; i2 < Length; i2++)
 		        {
 		            float Val = 1f;
 		            float Tryer = -1;
@@ -787,10 +787,10 @@ public virtual void AddFriend()
 	{
 		FriendBody.text = Loc.L("Adding") + "...";
 		Get("FriendAdd").gameObject.SetActive(false);
-		int CharCount = 0;
+		int CharCodeSum = 0;
 		int i;
-		for (i=0; i<6; i++) { int Ascii = Code[i]; CharCount = CharCount + Ascii; }
-		int BIGVerifyingScore =	(Settings.DeviceID.Length + 2) * 3 + (CharCount + 3) * (CharCount + 5) + 1;
+		for (i=0; i<6; i++) { int Ascii = Code[i]; CharCodeSum = CharCodeSum + Ascii; }
+		int BIGVerifyingScore =	(Settings.DeviceID.Length + 2) * 3 + (CharCodeSum + 3) * (CharCodeSum + 5) + 1;
 		StartCoroutine(CallScript(App.SystemName + "/friends.php?tag=" + WWW.EscapeURL(Settings.DeviceID) +
 		                          "&code=" + Code + "&vcode=" + BIGVerifyingScore, FriendCompleted, FriendError));
 	}
