@@ -8,12 +8,12 @@ public partial class Game : MonoBehaviour {
 		Ani.SetBool("Idle", false);
 		
 		//Landing
-		float cc = 1.5f;
-		// cc starts at 1.5 and drops 3 per second, so the robot rises for half a second (starting
-		// at 45 units/s) and then falls until it reaches ground height at -5.3.
-		while (cc > 0 || Robot.position.y > -5.3f) {
-			cc -= 3 * Time.deltaTime;
-			Robot.position = new Vector3(Robot.position.x, Robot.position.y + (cc * Time.deltaTime * 30), Robot.position.z - Time.deltaTime * 5);
+		float VerticalSpeed = 1.5f;
+		// VerticalSpeed starts at 1.5 and drops 3 per second, so the robot rises for half a second
+		// (starting at 45 units/s) and then falls until it reaches ground height at -5.3.
+		while (VerticalSpeed > 0 || Robot.position.y > -5.3f) {
+			VerticalSpeed -= 3 * Time.deltaTime;
+			Robot.position = new Vector3(Robot.position.x, Robot.position.y + (VerticalSpeed * Time.deltaTime * 30), Robot.position.z - Time.deltaTime * 5);
 			yield return null;
 		}
 		
@@ -43,36 +43,36 @@ public partial class Game : MonoBehaviour {
 		
 		Ani.speed = Speed;
 		
-		float YR;
-		if (WalkType == 3) YR = 195; else YR = 180;
-		int I = 0;
-		float T = 0;
+		float BaseYaw;
+		if (WalkType == 3) BaseYaw = 195; else BaseYaw = 180;
+		int Turns = 0;
+		float WalkTime = 0;
 		// For DelaySet * 4 seconds the robot is held at StartX. For example, DelaySet 0.5 gives 2
 		// seconds of straight walking.
-		float Of = DelaySet * 4;
+		float StraightTime = DelaySet * 4;
 		// Yaw offset between 7.5 and 22.5 degrees, with its side taken from sin(DelaySet).
-		float R = (Mathf.Abs(Mathf.Sin(DelaySet)) + 0.5f) * 15 * Mathf.Sign(Mathf.Sin(DelaySet));
-		bool WasS = false;
-		float WT = 0;
+		float YawOffset = (Mathf.Abs(Mathf.Sin(DelaySet)) + 0.5f) * 15 * Mathf.Sign(Mathf.Sin(DelaySet));
+		bool JustTurned = false;
+		float TurnCooldown = 0;
 		bool Stop = false;
 		while (RobotHealth[Index] > 0 && Robot.position.z > -5) {
-			T += Time.deltaTime;
-			if (T > Of) {
-				if (WasS) {
-					WT += Time.deltaTime;
-					if (WT > 0.2f) {
-						WasS = false;
-						WT = 0;
+			WalkTime += Time.deltaTime;
+			if (WalkTime > StraightTime) {
+				if (JustTurned) {
+					TurnCooldown += Time.deltaTime;
+					if (TurnCooldown > 0.2f) {
+						JustTurned = false;
+						TurnCooldown = 0;
 					}
 				}
-				// Past 3 units from StartX the steering flips side (11 to 33 degrees). WasS blocks
-				// another flip for 0.2 s so the robot can head back inside the band.
-				if (Mathf.Abs(Robot.position.x - StartX) > 3 && WasS == false) {
-					I++;
-					WasS = true;
-					R = -1 * Mathf.Sign(R)*(Mathf.Abs(Mathf.Sin(DelaySet + (I * 13.4f))) + 0.5f) * 22;
+				// Past 3 units from StartX the steering flips side (11 to 33 degrees). JustTurned
+				// blocks another flip for 0.2 s so the robot can head back inside the band.
+				if (Mathf.Abs(Robot.position.x - StartX) > 3 && JustTurned == false) {
+					Turns++;
+					JustTurned = true;
+					YawOffset = -1 * Mathf.Sign(YawOffset)*(Mathf.Abs(Mathf.Sin(DelaySet + (Turns * 13.4f))) + 0.5f) * 22;
 				}
-				Robot.eulerAngles = new Vector3(0, Mathf.Lerp(Robot.eulerAngles.y, YR + R, Time.deltaTime * 20), 0);
+				Robot.eulerAngles = new Vector3(0, Mathf.Lerp(Robot.eulerAngles.y, BaseYaw + YawOffset, Time.deltaTime * 20), 0);
 			}else{
 				Vector3 Pos = Robot.position;
 				Pos.x = StartX;
@@ -85,12 +85,12 @@ public partial class Game : MonoBehaviour {
 					// These rotation bursts run inside this coroutine, so the robot stands still
 					// until they finish.
 					for (int u = 0; u < Random.Range(4, 7); u ++) {
-						float V = 0;
-						float Eh = Random.Range(-25f, 25f);
-						float Wz = Random.Range(-25f, 25f);
-						while (V < 0.05f) {
-							V += Time.deltaTime;
-							transform.Rotate(Eh * Time.deltaTime * 30, Wz * Time.deltaTime * 30, 0);
+						float BurstTime = 0;
+						float PitchSpeed = Random.Range(-25f, 25f);
+						float YawSpeed = Random.Range(-25f, 25f);
+						while (BurstTime < 0.05f) {
+							BurstTime += Time.deltaTime;
+							transform.Rotate(PitchSpeed * Time.deltaTime * 30, YawSpeed * Time.deltaTime * 30, 0);
 							yield return null;
 						}
 					}
@@ -166,17 +166,17 @@ public partial class Game : MonoBehaviour {
 	//////////////////////
 	public IEnumerator GetFriendStar () {
 		Menu.LoadingExit(Loc.L("Fetching Star"));
-		WWW URL = new WWW("http://featured.example/System/ShootingShowdown2/FeaturedPlayer.php");
+		WWW Request = new WWW("http://featured.example/System/ShootingShowdown2/FeaturedPlayer.php");
 		bool WasStopped = false;
-		while (URL.isDone == false && WasStopped == false) {
+		while (Request.isDone == false && WasStopped == false) {
 			if (Menus.SelectedButton == "EXIT") WasStopped = true;
 			yield return null;
 		}
-		// Fields split on "~" are name, rank, win ratio, accuracy, friends, guns and
+		// The fields split on "~" are name, rank, win ratio, accuracy, friends, guns and
 		// specialty. A reply without all seven or with a rank that is no int is an error.
-		string[] Arl = System.Text.RegularExpressions.Regex.Split(URL.isDone ? URL.text : "", "~");
+		string[] Fields = System.Text.RegularExpressions.Regex.Split(Request.isDone ? Request.text : "", "~");
 		if (WasStopped == false)
-		if (URL.isDone && string.IsNullOrEmpty(URL.error) && Arl.Length >= 7 && int.TryParse(Arl[1], out _)) {
+		if (Request.isDone && string.IsNullOrEmpty(Request.error) && Fields.Length >= 7 && int.TryParse(Fields[1], out _)) {
 			MainMenu.SetActive(false);
 			TickerMenu.SetActive(false);
 			System.DateTime PrefDate = System.DateTime.Now;
@@ -184,18 +184,18 @@ public partial class Game : MonoBehaviour {
 			FeatureBannerDate.text = PrefDate.ToString("MMM") + " " + PrefDate.ToString("%d") + ", " + PrefDate.ToString("yyyy");
 			
 			FeatureMenu.SetActive(true);
-			FeatureName.text = Arl[0].ToUpper();
-			FeatureRank.text = GetRankName(int.Parse(Arl[1])) + " (" + Arl[1] + ")";
-			FeatureBadge.texture = (Texture)GetRankBadge(int.Parse(Arl[1]));	
+			FeatureName.text = Fields[0].ToUpper();
+			FeatureRank.text = GetRankName(int.Parse(Fields[1])) + " (" + Fields[1] + ")";
+			FeatureBadge.texture = GetRankBadge(int.Parse(Fields[1]));	
 			FeatureStatTitles.text = Loc.L("WIN RATIO") 
 				+ "\n" + Loc.L("ACCURACY") 
 				+ "\n" + Loc.L("FRIENDS") 
 				+ "\n" + Loc.L("GUNS") 
 				+ "\n" + Loc.L("SPECIALTY");
-			FeatureStatValues.text = Arl[2] + "\n" + Arl[3] + "%" 
-				+ "\n" + Arl[4] 
-				+ "\n" + Arl[5] + "/" + Guns.AllGuns.Length 
-				+ "\n" + Arl[6];
+			FeatureStatValues.text = Fields[2] + "\n" + Fields[3] + "%" 
+				+ "\n" + Fields[4] 
+				+ "\n" + Fields[5] + "/" + Guns.AllGuns.Length 
+				+ "\n" + Fields[6];
 		}else{
 			Menu.Popup(Loc.L("Error"), Loc.L("TryLater"));
 		}
