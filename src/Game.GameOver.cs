@@ -195,9 +195,9 @@ public partial class Game : MonoBehaviour
 
         GameOverRank.text = "(" + Menu.Level().ToString() + ")";
         GameOverRankTitlePrevious.text = GetRankName(Menu.Level());
-        GameOverBadgePrevious.texture = (Texture)GetRankBadge(Menu.Level());
+        GameOverBadgePrevious.texture = GetRankBadge(Menu.Level());
         GameOverRankTitleNext.text = GetRankName(Menu.Level() + 1);
-        GameOverBadgeNext.texture = (Texture)GetRankBadge(Menu.Level() + 1);
+        GameOverBadgeNext.texture = GetRankBadge(Menu.Level() + 1);
         GameOverRankProgress.text = (Menu.Experience() - Menu.TotalExperienceAtLevel(Menu.Level())).ToString() + " / " + Menu.ExperienceForCompletingLevel(Menu.Level()).ToString() + " XP";
 
         // Extra gold is added before doubling, so it is doubled too: 10 + 3 becomes 26.

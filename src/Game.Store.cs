@@ -51,8 +51,8 @@ public partial class Game : MonoBehaviour
 	}
 	
 	public virtual IEnumerator GoldBarShadow (Transform Shadow) {
-		GameObject Par = Shadow.parent.gameObject;
-		while (Par.activeInHierarchy) {
+		GameObject Bar = Shadow.parent.gameObject;
+		while (Bar.activeInHierarchy) {
 			Shadow.eulerAngles = new Vector3(90, Shadow.eulerAngles.y, 0);
 			Shadow.localPosition = Vector3.zero;
 			Vector3 ShadowPos = Shadow.position;
@@ -112,14 +112,14 @@ public partial class Game : MonoBehaviour
 	public virtual void AddXP (int Change) {
 		Menu.AddExperience(Change);
 		TickerRankValue.text = "(" + Menu.Level() + ")";
-		TickerBadge.texture = (Texture)GetRankBadge(Menu.Level());
+		TickerBadge.texture = GetRankBadge(Menu.Level());
 		Rect FillInset = TickerRankFill.pixelInset;
 		FillInset.width = Menu.Progress() * Settings.Scale * 68;
 		TickerRankFill.pixelInset = FillInset;
 	}
 
 	public virtual void AddCurrency (int Change) {
-		int Amount = (int)Saver.GetInt("Currency");
+		int Amount = Saver.GetInt("Currency");
 		Amount += Change;
 		Saver.Set("Currency", Amount);
 		TickerCurrencyText.text = Amount.ToString();
@@ -191,7 +191,7 @@ public partial class Game : MonoBehaviour
 	public virtual void PrizeClaimed (bool FirstPrize) {
 		int Consecutive = 0;
 		if (FirstPrize) {
-			Saver.Set("ConsecutiveLogins", (int)1);
+			Saver.Set("ConsecutiveLogins", 1);
 			AddCurrency(LoginPrizes[0]);
 		}
 		else {
@@ -200,7 +200,7 @@ public partial class Game : MonoBehaviour
 				Consecutive++;
 				Saver.Set("ConsecutiveLogins", Consecutive);
 			}
-			else Saver.Set("ConsecutiveLogins", (int)1);
+			else Saver.Set("ConsecutiveLogins", 1);
 			AddCurrency(LoginPrizes[Mathf.Clamp(Consecutive - 1, 0, LoginPrizes.Length - 1)]);
 		}
 		CoinAudio.Play();
@@ -224,9 +224,9 @@ public partial class Game : MonoBehaviour
 			StoreProPack.color = ProPackColor;
 		}
 		String Text = "";
-		int Con = (int)Saver.GetInt("ConsecutiveLogins");
+		int Logins = Saver.GetInt("ConsecutiveLogins");
 		for (int I = 0; I < LoginPrizes.Length; I++) {
-			if (I < Con) {
+			if (I < Logins) {
 				Text += "+" + LoginPrizes[I];
 				StorePrizeIcons[I].enabled = true;
 			}
@@ -280,16 +280,16 @@ public partial class Game : MonoBehaviour
 	}
 
 	public virtual int ModesUnlockedIndoor () {
-		int Ex = Menu.Level();
+		int Level = Menu.Level();
 		int I;
-		for (I = 0; I < IndoorModes; I++) if (Ex < ModeRequirements[I] && !Saver.GetBoolean("AllLevels") && !Saver.GetBoolean("ProPack")) return I;
+		for (I = 0; I < IndoorModes; I++) if (Level < ModeRequirements[I] && !Saver.GetBoolean("AllLevels") && !Saver.GetBoolean("ProPack")) return I;
 		return I;
 	}
 
 	public virtual int ModesUnlockedOutdoor () {
-		int Ex = Menu.Level();
+		int Level = Menu.Level();
 		int I;
-		for (I = IndoorModes; I < IndoorModes + OutdoorModes; I++) if (Ex < ModeRequirements[I] && !Saver.GetBoolean("AllLevels") && !Saver.GetBoolean("ProPack")) return I - IndoorModes;
+		for (I = IndoorModes; I < IndoorModes + OutdoorModes; I++) if (Level < ModeRequirements[I] && !Saver.GetBoolean("AllLevels") && !Saver.GetBoolean("ProPack")) return I - IndoorModes;
 		return I - IndoorModes;
 	}
 
@@ -320,7 +320,7 @@ public partial class Game : MonoBehaviour
 		else if (SelectedMode == 11) Menus.EffectsSource.PlayOneShot(FireworkExplosions[0], 0.3f);
 		else if (SelectedMode == 12) Menus.EffectsSource.PlayOneShot(BodyImpact, 0.3f);
 		else if (SelectedMode == 13) Menus.EffectsSource.PlayOneShot(MoleSounds[0], 0.4f);
-		ModesBox.texture = (Texture)ModeTextures[SelectedMode];
+		ModesBox.texture = ModeTextures[SelectedMode];
 		if ((Suite == 0 && Index == 0) || (Suite == 1 && Index == IndoorModes) || (Suite == 2 && Index == IndoorModes + OutdoorModes)) ModesArrowLeft.gameObject.SetActive(false);
 		else ModesArrowLeft.gameObject.SetActive(true);
 		if ((Suite == 0 && Index == IndoorModes - 1) || (Suite == 1 && Index == IndoorModes + OutdoorModes - 1) || (Suite == 2 && Index == IndoorModes + OutdoorModes + SpaceModes - 1)) ModesArrowRight.gameObject.SetActive(false);
@@ -333,7 +333,7 @@ public partial class Game : MonoBehaviour
 			ModesLock.SetActive(true);
 			ModesUnlock.gameObject.SetActive(true);
 			ModesLockRank.text = "(" + ModeRequirements[SelectedMode] + ")";
-			ModesLockBadge.texture = (Texture)GetRankBadge(ModeRequirements[SelectedMode]);
+			ModesLockBadge.texture = GetRankBadge(ModeRequirements[SelectedMode]);
 		}
 		else {
 			ModesPlayButtons.SetActive(true);
@@ -371,7 +371,7 @@ public partial class Game : MonoBehaviour
 		WeaponsMenu.SetActive(true);
 		WeaponsName.text = Guns.AllGuns[VisibleGun].Name;
 		WeaponsAmmo.text = Guns.AllGuns[VisibleGun].MaxAmmo + " x";
-		WeaponsImage.texture = (Texture)WeaponsTextures[VisibleGun];
+		WeaponsImage.texture = WeaponsTextures[VisibleGun];
 		if (VisibleGun == 0) WeaponsArrowLeft.gameObject.SetActive(false);
 		else WeaponsArrowLeft.gameObject.SetActive(true);
 		if (VisibleGun == Guns.AllGuns.Length - 1) WeaponsArrowRight.gameObject.SetActive(false);
@@ -431,7 +431,7 @@ public partial class Game : MonoBehaviour
 	}
 
 	public virtual void SetGunUpgradeLevel (int Gun, int Category, int Amount ) {
-		Saver.Set("GunUpgrades" + Gun + "," + Category, (int)Amount);
+		Saver.Set("GunUpgrades" + Gun + "," + Category, Amount);
 	}
 
 	public virtual void ShowStatHelp (int Ind) {
