@@ -65,7 +65,7 @@ public partial class Game : MonoBehaviour
 					chainVelocity.x += (hitObject.transform.position.x - Bullet.Origin.x) * 1 + UnityEngine.Random.Range(-4f, 4f);
 					chainVelocity.z += 20;
 					hitObject.rigidbody.velocity = chainVelocity;
-					bool downForce = false;
+					bool chainBroken = false;
 					Chain chain = (Chain)hitObject.GetComponent(typeof(Chain));
 					chain.Damage = chain.Damage + 1;
 					hitObject.renderer.material = ChainMats[Mathf.Clamp(chain.Damage, 0, ChainMats.Length - 1)];
@@ -77,7 +77,7 @@ public partial class Game : MonoBehaviour
 							{
 								if (!ChainDestroyedLeftYou)
 								{
-									downForce = true;
+									chainBroken = true;
 								}
 								ChainDestroyedLeftYou = true;
 							}
@@ -85,13 +85,13 @@ public partial class Game : MonoBehaviour
 							{
 								if (!ChainDestroyedRightYou)
 								{
-									downForce = true;
+									chainBroken = true;
 								}
 								ChainDestroyedRightYou = true;
 							}
 							Destroy(hitObject);
 						}
-						if (downForce)
+						if (chainBroken)
 						{
 							Score(Bullet.WasYou, 15);
 						}
@@ -108,7 +108,7 @@ public partial class Game : MonoBehaviour
 							{
 								if (!ChainDestroyedLeftOpp)
 								{
-									downForce = true;
+									chainBroken = true;
 								}
 								ChainDestroyedLeftOpp = true;
 							}
@@ -116,13 +116,13 @@ public partial class Game : MonoBehaviour
 							{
 								if (!ChainDestroyedRightOpp)
 								{
-									downForce = true;
+									chainBroken = true;
 								}
 								ChainDestroyedRightOpp = true;
 							}
 							Destroy(hitObject);
 						}
-						if (downForce)
+						if (chainBroken)
 						{
 							Score(Bullet.WasYou, 15);
 						}
@@ -199,21 +199,21 @@ public partial class Game : MonoBehaviour
 				diceVelocity.z += 6;
 				hitObject.transform.parent.rigidbody.velocity = diceVelocity;
 				hitObject.transform.parent.rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-20, 20));
-				string pitches = hitObject.transform.parent.name;
+				string dieName = hitObject.transform.parent.name;
 				float pitch;
-				if (pitches == "0")
+				if (dieName == "0")
 				{
 					pitch = 0.9f;
 				}
-				else if (pitches == "1")
+				else if (dieName == "1")
 				{
 					pitch = 1f;
 				}
-				else if (pitches == "2")
+				else if (dieName == "2")
 				{
 					pitch = 1.1f;
 				}
-				else if (pitches == "3")
+				else if (dieName == "3")
 				{
 					pitch = 1.2f;
 				}
@@ -506,7 +506,7 @@ public partial class Game : MonoBehaviour
 					ShotHit();
 				}
 				Vector3 offset = Bullet.RayHit.point - hitObject.transform.position;
-				Vector2 aspectRatio = new Vector2(0.23255815f, 0.14900662f);
+				Vector2 ringStep = new Vector2(0.23255815f, 0.14900662f);
 				if (!(Mathf.Pow(offset.x, 2f) + Mathf.Pow(offset.y - 1.61f, 2f) >= 0.01f))
 				{
 					Score(Bullet.WasYou, 8);
@@ -516,7 +516,7 @@ public partial class Game : MonoBehaviour
 					int ring = 1;
 					while (ring < 5)
 					{
-						if (!(Mathf.Abs(offset.x) >= ring * aspectRatio.x) && !(Mathf.Abs(offset.y) >= ring * aspectRatio.y) && !(Mathf.Pow(offset.x, 2f) + Mathf.Pow(Mathf.Abs(offset.y) - ring * aspectRatio.y / 2, 2f) >= Mathf.Pow(ring * aspectRatio.x, 2f)))
+						if (!(Mathf.Abs(offset.x) >= ring * ringStep.x) && !(Mathf.Abs(offset.y) >= ring * ringStep.y) && !(Mathf.Pow(offset.x, 2f) + Mathf.Pow(Mathf.Abs(offset.y) - ring * ringStep.y / 2, 2f) >= Mathf.Pow(ring * ringStep.x, 2f)))
 						{
 							if (ring == 1)
 							{

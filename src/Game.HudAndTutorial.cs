@@ -323,7 +323,7 @@ public partial class Game : UnityEngine.MonoBehaviour
             yield return null;
         }
     }
-    public virtual void ShowFragments(bool WasYou, UnityEngine.Vector3 Location, UnityEngine.Material Type)
+    public virtual void ShowFragments(bool WasYou, UnityEngine.Vector3 Location, UnityEngine.Material BlockMaterial)
     {
         UnityEngine.GameObject TargetPiece = null;
         float PositionDiff = default(float);
@@ -363,7 +363,7 @@ public partial class Game : UnityEngine.MonoBehaviour
             object current = enumerator.Current;
             if (!(current is UnityEngine.Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
             fragment = ((UnityEngine.Transform)current);
-            fragment.renderer.sharedMaterial.mainTexture = Type.mainTexture;
+            fragment.renderer.sharedMaterial.mainTexture = BlockMaterial.mainTexture;
             UnityScript.Lang.UnityRuntimeServices.Update(enumerator, fragment);
             fragment.transform.position = Location;
             UnityScript.Lang.UnityRuntimeServices.Update(enumerator, fragment);

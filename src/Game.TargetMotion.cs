@@ -153,13 +153,13 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator DestroyShatterPieces(Transform asdf)
+	public virtual IEnumerator DestroyShatterPieces(Transform Piece)
 	{
 		// The collider goes off at once so the piece takes no more hits; it is hidden after 2 s,
 		// not destroyed.
-		asdf.gameObject.collider.enabled = false;
+		Piece.gameObject.collider.enabled = false;
 		yield return new WaitForSeconds(2f);
-		asdf.gameObject.SetActive(false);
+		Piece.gameObject.SetActive(false);
 	}
 
 	public virtual IEnumerator FlatBall(Transform TheBall)
