@@ -8,7 +8,7 @@ using Random=UnityEngine.Random;
 public partial class Game : MonoBehaviour{
 
 	IEnumerator CarMoveTimer(){
-		int carind;
+		int direction;
 		float xcenter;
 		int i;
 		
@@ -37,10 +37,10 @@ public partial class Game : MonoBehaviour{
 					if (t[i]<70){
 						StartCoroutine(ObjectiveCompleted(0));
 					}
-					carind=-1;
+					direction=-1;
 				}
 				else{
-					carind=1;
+					direction=1;
 				}
 				
 				if (i==0){
@@ -60,11 +60,11 @@ public partial class Game : MonoBehaviour{
 						CarWheels1[x].localEulerAngles=new Vector3(CarProgresses[i]*5,0,0);
 					}
 				}
-				InstantiatedTargets[i].transform.position= new Vector3((CarPosition(t[i],carind).x*carind)+xcenter,CarPosition(t[i],carind).y,CarPosition(t[i],carind).z);
+				InstantiatedTargets[i].transform.position= new Vector3((CarPosition(t[i],direction).x*direction)+xcenter,CarPosition(t[i],direction).y,CarPosition(t[i],direction).z);
 				Quaternion oldrot=InstantiatedTargets[i].transform.rotation;
 				// Faces a point 0.05 ahead in the direction of travel at the car's own height,
 				// then tilts; the lerp below smooths the turn.
-				InstantiatedTargets[i].transform.LookAt(new Vector3((CarPosition(t[i]+0.05f*carind,carind).x*carind)+xcenter,InstantiatedTargets[i].transform.position.y,CarPosition(t[i]+0.05f*carind,carind).z));
+				InstantiatedTargets[i].transform.LookAt(new Vector3((CarPosition(t[i]+0.05f*direction,direction).x*direction)+xcenter,InstantiatedTargets[i].transform.position.y,CarPosition(t[i]+0.05f*direction,direction).z));
 				InstantiatedTargets[i].transform.Rotate(new Vector3(-7.37f,0,0));
 				Quaternion newrot=InstantiatedTargets[i].transform.rotation;
 				InstantiatedTargets[i].transform.rotation=Quaternion.Lerp(oldrot,newrot,Time.deltaTime*10);
@@ -76,16 +76,16 @@ public partial class Game : MonoBehaviour{
 	
 	IEnumerator TireMoveTimer(){
 		bool[] done=new bool[2];
-		float carind;
+		float xoffset;
 		
 		
 		while(true){
 			for (int i=0; i<TireProgresses.Length; i=i+1){
 				if (i==0){
-					carind=SuiteOffset*Mathf.Sign(Menus.RandomSeed);
+					xoffset=SuiteOffset*Mathf.Sign(Menus.RandomSeed);
 				}
 				else{
-					carind=-SuiteOffset*Mathf.Sign(Menus.RandomSeed);
+					xoffset=-SuiteOffset*Mathf.Sign(Menus.RandomSeed);
 				}
 				// done[] drops each tire only once, but the objective coroutine is started on
 				// every frame at or above 50.
@@ -99,7 +99,7 @@ public partial class Game : MonoBehaviour{
 					StartCoroutine(ObjectiveCompleted(1));
 				}
 				else{
-					InstantiatedTargets[i].transform.position=new Vector3(SuiteCenter+carind,OutdoorGroundPosition(14+TireProgresses[i])+3.13f+1.5f+TireProgresses[i]*0.09f,14+TireProgresses[i]);
+					InstantiatedTargets[i].transform.position=new Vector3(SuiteCenter+xoffset,OutdoorGroundPosition(14+TireProgresses[i])+3.13f+1.5f+TireProgresses[i]*0.09f,14+TireProgresses[i]);
 				}
 			}
 			yield return null;
@@ -108,19 +108,19 @@ public partial class Game : MonoBehaviour{
 
 	IEnumerator MoleTimer(){
 		float starttime=Time.time;
-		int careermode=1;
+		int wave=1;
 		int chosenmole;
 		while (true){
 			// Wait is (0.5 to 2.5) scaled by (58 - elapsed)/40, so pops come faster over time, and
 			// they stop after 38 s.
-			yield return new WaitForSeconds((0.5f+Mathf.Abs(Mathf.Sin(careermode+Mathf.Abs(Menus.RandomSeed)))*2)*(58-(Time.time-starttime))/40.0f);
+			yield return new WaitForSeconds((0.5f+Mathf.Abs(Mathf.Sin(wave+Mathf.Abs(Menus.RandomSeed)))*2)*(58-(Time.time-starttime))/40.0f);
 			if (Time.time-starttime>38){
 				break;
 			}
-			careermode+=1;
+			wave+=1;
 			// 4.99 keeps the result in 0..4. Choice 4 maps to mole 5 because choices 3 and 4 each
 			// raise a pair (3+4, 5+6).
-			int potentialmole=(int)Mathf.Floor(Mathf.Abs(Mathf.Sin(careermode+Mathf.Abs(Menus.RandomSeed)))*4.99f);
+			int potentialmole=(int)Mathf.Floor(Mathf.Abs(Mathf.Sin(wave+Mathf.Abs(Menus.RandomSeed)))*4.99f);
 			chosenmole=0;
 			if (potentialmole==0){
 				chosenmole=0;
@@ -139,8 +139,8 @@ public partial class Game : MonoBehaviour{
 			}
 			// Rerolls, one a frame, until the chosen mole is back at its base height.
 			while (InstantiatedTargets[chosenmole].transform.position.y>MoleStartingHeights[chosenmole]){
-				careermode+=1;
-				potentialmole=(int)Mathf.Floor(Mathf.Abs(Mathf.Sin(careermode+Mathf.Abs(Menus.RandomSeed)))*4.99f);
+				wave+=1;
+				potentialmole=(int)Mathf.Floor(Mathf.Abs(Mathf.Sin(wave+Mathf.Abs(Menus.RandomSeed)))*4.99f);
 				if (potentialmole==0){
 					chosenmole=0;
 				}
@@ -162,7 +162,7 @@ public partial class Game : MonoBehaviour{
 			// gives one sound.
 			PlayMoleSound=true;
 			
-			float t=Mathf.Abs(Mathf.Cos(careermode*3.7f+Mathf.Abs(Menus.RandomSeed)*1.9f))*2*(58-(Time.time-starttime))/40.0f;
+			float t=Mathf.Abs(Mathf.Cos(wave*3.7f+Mathf.Abs(Menus.RandomSeed)*1.9f))*2*(58-(Time.time-starttime))/40.0f;
 			if (potentialmole==0){
 				StartCoroutine(RaiseMole(0,t));
 			}
@@ -214,7 +214,7 @@ public partial class Game : MonoBehaviour{
 		int MatInd=0;
 		int Goal=0;
 		float starttime=Time.time;
-		int careermode=1;
+		int wave=1;
 		while (true){
 			InstantiatedTargets[RobInd].transform.position= new Vector3(SuiteCenter-SuiteOffset,-12,57);
 			InstantiatedTargets[RobInd+1].transform.position= new Vector3(SuiteCenter+SuiteOffset,-12,57);
@@ -245,8 +245,8 @@ public partial class Game : MonoBehaviour{
 			else{
 				Goal=3;
 			}
-			float Intensity=Mathf.Abs(Mathf.Sin(careermode+Mathf.Abs(Menus.RandomSeed)));
-			careermode+=1;
+			float Intensity=Mathf.Abs(Mathf.Sin(wave+Mathf.Abs(Menus.RandomSeed)));
+			wave+=1;
 			PlayRobotLanding=true;
 			StartCoroutine(RobotWalkOn(InstantiatedTargets[RobInd].transform,MatInd,Goal,Intensity));
 			StartCoroutine(RobotWalkOn(InstantiatedTargets[RobInd+1].transform,MatInd+1,Goal,Intensity));
@@ -267,7 +267,7 @@ public partial class Game : MonoBehaviour{
 			// Goal 0 waits 6.25 s and Goal 3 waits 1.75 s.
 			yield return new WaitForSeconds(1+(3.5f-Goal)*1.5f);
 			
-			careermode+=1;
+			wave+=1;
 			if (Time.time-starttime>37){
 				break;
 			}
