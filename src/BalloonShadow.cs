@@ -3,11 +3,11 @@ using System;
 [Serializable]
 public class BalloonShadow : UnityEngine.MonoBehaviour
 {
-    UnityEngine.Transform Anvil;
+    UnityEngine.Transform Balloon;
     UnityEngine.Transform Shadow;
     public virtual void Start()
     {
-        this.Anvil    =    this.transform;
+        this.Balloon    =    this.transform;
         foreach(UnityEngine.Transform Child in this.transform)
         {
             if(Child.name == "Shadow")
@@ -18,7 +18,7 @@ public class BalloonShadow : UnityEngine.MonoBehaviour
     }
     public virtual void LateUpdate()
     {
-        this.Shadow.position    =    new UnityEngine.Vector3(this.Anvil.position.x, Game.OutdoorGroundPosition(this.Anvil.position.z) + 0.02f, this.Anvil.position.z);
+        this.Shadow.position    =    new UnityEngine.Vector3(this.Balloon.position.x, Game.OutdoorGroundPosition(this.Balloon.position.z) + 0.02f, this.Balloon.position.z);
         this.Shadow.transform.eulerAngles    =    new UnityEngine.Vector3(442.6583f, 0, 0);
     }
     public virtual void Main()

@@ -19,8 +19,8 @@ public static class Loc
 			{
 				foreach (string Line in File.text.Split('\n'))
 				{
-					int Equals = Line.IndexOf('=');
-					if (Equals > 0) Texts[Line.Substring(0, Equals)] = Line.Substring(Equals + 1).TrimEnd('\r');
+					int Separator = Line.IndexOf('=');
+					if (Separator > 0) Texts[Line.Substring(0, Separator)] = Line.Substring(Separator + 1).TrimEnd('\r');
 				}
 			}
 		}
