@@ -593,7 +593,7 @@ public partial class Menus : MonoBehaviour
 	{
 		if (PopupType != 3 && PopupShareHolder != null) { PopupShareHolder.SetActive(false); }
 		PopupInstance = Instance;
-		// Every caller shown here passes false, so the text is always broken at PopupBreakLength.
+		// Every caller passes false, so the text is always broken at PopupBreakLength.
 		if (!DontBreakText) { TheText = BreakText(TheText, PopupBreakLength); } // Make sure the text gets broken.
 		Sho("Popup"); // Show the Popup screen
 		PopupHeadText.text = TheHeadText.ToUpper(); PopupText.text = TheText.ToUpper();
@@ -669,7 +669,7 @@ public partial class Menus : MonoBehaviour
 		FadeTexture.texture = DarkTexture;
 		FadeSpeed = 0.4f;
 		// Starting and stopping by name means a new fade cancels one that is still running, since
-		// every fade shown here is started by name.
+		// every fade is started by name.
 		StopCoroutine("FadeInOut");
 		yield return StartCoroutine("FadeInOut", TargetAlpha);
 	}
