@@ -327,13 +327,11 @@ public partial class Game : MonoBehaviour {
 				startPosition.z = startDepth;
 				countdownImages[i].transform.position = startPosition;
 				for (float alpha = 0.5f; alpha > 0; alpha -= Time.deltaTime * 0.45f){
-					float imageAlpha = alpha;
 					Color imageColor = countdownImages[i].color;
-					imageColor.a = imageAlpha;
+					imageColor.a = alpha;
 					countdownImages[i].color = imageColor;
-					float bonusAlpha = alpha;
 					Color bonusColor = CountdownBonus.color;
-					bonusColor.a = bonusAlpha;
+					bonusColor.a = alpha;
 					CountdownBonus.color = bonusColor;
 					float depth = countdownImages[i].transform.position.z + Time.deltaTime * 10000;
 					Vector3 position = countdownImages[i].transform.position;

@@ -607,11 +607,10 @@ public partial class Game : MonoBehaviour {
 	
 	public virtual IEnumerator Swing() {
 		while (Mathf.Abs(Mathf.DeltaAngle(HU.eulerAngles.y, transform.eulerAngles.y)) > 2) {
-			var YRotation = HU.eulerAngles.y;
-			YRotation = Mathf.LerpAngle(HU.eulerAngles.y, transform.eulerAngles.y, Time.deltaTime * 3);
-			var VerticalFlip = HU.eulerAngles;
-			VerticalFlip.y = YRotation;
-			HU.eulerAngles = VerticalFlip;
+			var YRotation = Mathf.LerpAngle(HU.eulerAngles.y, transform.eulerAngles.y, Time.deltaTime * 3);
+			var Angles = HU.eulerAngles;
+			Angles.y = YRotation;
+			HU.eulerAngles = Angles;
 			yield return null;
 		}
 	}
