@@ -68,8 +68,8 @@ public partial class Game : UnityEngine.MonoBehaviour
             VersusBadgeOpp.texture = GetRankBadge(OpponentLevel);
             VersusNameYou.text = Menus.PlayerName.ToUpper();
             VersusNameOpp.text = Menus.OpponentName.ToUpper();
-            VersusRankYou.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GetRankName(Menu.Level()), " ("), Menu.Level().ToString()), ")");
-            VersusRankOpp.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GetRankName(OpponentLevel), " ("), OpponentLevel.ToString()), ")");
+            VersusRankYou.text = GetRankName(Menu.Level()) + " (" + Menu.Level() + ")";
+            VersusRankOpp.text = GetRankName(OpponentLevel) + " (" + OpponentLevel + ")";
             Menus.EffectsSource.PlayOneShot(Gong, 0.6f);
             yield return new UnityEngine.WaitForSeconds(2);
             StartCoroutine_Auto(Menu.FadeAudio(MenuMusic, 0, 0.2f));
@@ -291,8 +291,8 @@ public partial class Game : UnityEngine.MonoBehaviour
                 RankedUpMenu.SetActive(true);
                 RankedUpBadge.texture = GetRankBadge(Level);
                 RankedUpName.text = Menus.PlayerName.ToUpper();
-                RankedUpRank.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GetRankName(Level), " ("), Level.ToString()), ")");
-                RankedUpUnlock.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Loc.L("NewMap").ToUpper(), ": "), ModeNames[i]);
+                RankedUpRank.text = GetRankName(Level) + " (" + Level + ")";
+                RankedUpUnlock.text = Loc.L("NewMap").ToUpper() + ": " + ModeNames[i];
                 break;
             }
     }
